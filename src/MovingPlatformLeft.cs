@@ -1,0 +1,208 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Platform that slides out to the left and back in, reversing after each move; it can kill the
+/// player it touches.
+/// </summary>
+public class MovingPlatformLeft : MonoBehaviour
+{
+    public float offset;
+    public float speed;
+    public float distanceModifier = 2;
+
+    public float initialDelay = 0.1f;
+    public float switchDelay = 0.1f;
+
+    // Moving either in or out variable
+    public bool movingIn;
+    public bool movingOut;
+
+    public bool hit;
+
+    BoxCollider[] colliders;
+
+    // The boolean for checking if the platform needs to be stopped
+    bool pausePlatform = false;
+
+    Vector3 startPosition;
+    Vector3 targetPositionA;
+    Vector3 targetPositionB;
+
+    void Awake()
+    {
+        iTween.Init(gameObject);
+    }
+
+    void Start()
+    {
+        colliders = GetComponentsInChildren<BoxCollider>();
+
+        startPosition = transform.position;
+
+        // If neither movingIn nor movingOut is set, both targets stay at the zero vector and
+        // movePlatform starts no tween.
+        if(movingOut)
+        {
+            // Moving out travels left by the collider half-width times distanceModifier; with
+            // extents.x 1 and modifier 2 that is 2 units past the start.
+            targetPositionA = new Vector3(startPosition.x - transform.collider.bounds.extents.x * distanceModifier, startPosition.y, startPosition.z);
+            targetPositionB = new Vector3(startPosition.x + offset, startPosition.y, startPosition.z);
+        }
+        else if(movingIn == true)
+        {
+            targetPositionA = new Vector3(startPosition.x - offset, startPosition.y, startPosition.z);
+            targetPositionB = new Vector3(startPosition.x + transform.collider.bounds.extents.x * distanceModifier, startPosition.y, startPosition.z);
+        }
+        if(initialDelay > 0)
+        {
+            StartCoroutine(startDelay());
+        }
+        else
+        {
+            movePlatform();
+        }
+
+        // Subscribed here and removed in OnDisable, so a platform disabled and re-enabled is not
+        // subscribed again until Start runs, which it does only once.
+        level.OnPause += OnPause;
+    }
+
+    void OnDisable()
+    {
+        level.OnPause -= OnPause;
+    }
+
+    public void movePlatform()
+    {
+        if(movingOut == true)
+            iTween.MoveTo(this.gameObject, iTween.Hash("position", targetPositionA, "speed", speed, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none, "oncomplete", "delayPlatform"));
+        else if(movingIn == true)
+            iTween.MoveTo(this.gameObject, iTween.Hash("position", targetPositionB, "speed", speed, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none, "oncomplete", "delayPlatform"));
+    }
+
+    IEnumerator startDelay()
+    {
+        yield return new WaitForSeconds(initialDelay);
+        movePlatform();
+    }
+
+    /// <summary>
+    /// Flips direction after each leg; colliders are off only during the pause after an inward leg,
+    /// so the player cannot be crushed while the platform waits at its inner position.
+    /// </summary>
+    IEnumerator delayPlatform()
+    {
+        if(movingIn)
+        {
+            for(int i = 0; i < colliders.Length; i++)
+            {
+                colliders[i].enabled = false;
+            }
+
+            movingIn = false;
+            movingOut = true;
+        }
+        else if (movingOut)
+        {
+            movingIn = true;
+            movingOut = false;
+        }
+
+        if(switchDelay > 0)
+            yield return new WaitForSeconds(switchDelay);
+
+        for(int i = 0; i < colliders.Length; i++)
+        {
+            colliders[i].enabled = true;
+        }
+
+        // Waits out a pause so a move is not started while iTween tweens are paused.
+        while (pausePlatform)
+        {
+            yield return null;
+        }
+        movePlatform();
+
+        yield return null;
+    }
+
+    void OnPause(bool pause)
+    {
+        if (pause)
+        {
+            iTween.Pause(gameObject);
+        }
+        else
+        {
+            iTween.Resume(gameObject);
+        }
+
+        pausePlatform = pause;
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+        // Only platforms on layer 15 kill on contact.
+        if (gameObject.layer == 15)
+        {
+            if (collision.gameObject.CompareTag("Player") && hit == false)
+            {
+                hit = true;
+                player.kill = true;
+
+                // The current tween is stopped and, if it was moving out, restarted inward, so the
+                // platform retreats from the player.
+                iTween.Stop(gameObject);
+                
+                if (movingOut)
+                {
+                    movingIn = true;
+                    movingOut = false;
+                    movePlatform();
+                }
+
+                // hit blocks repeat kills for 0.05 seconds after a contact.
+                StartCoroutine(delay());
+            }
+
+            else if (collision.gameObject.CompareTag("DeadPlayer") && hit == false)
+            {
+                hit = true;
+
+                iTween.Stop(gameObject);
+
+                if (movingOut)
+                {
+                    movingIn = true;
+                    movingOut = false;
+                    movePlatform();
+                }
+
+                StartCoroutine(delay());
+            }
+        }
+    }
+
+    void OnTriggerStay(Collider collider)
+    {
+        if (collider.gameObject.CompareTag("DeadPlayer"))
+        {
+            if (collider.transform.parent != null)
+            {
+                // A dead player parented to a layer-15 object is detached so it no longer rides
+                // the platform.
+                if (collider.transform.parent.gameObject.layer == 15)
+                {
+                    collider.transform.parent = null;
+                }
+            }
+        }
+    }
+
+    IEnumerator delay()
+    {
+        yield return new WaitForSeconds(0.05f);
+        hit = false;
+    }
+}

@@ -1,0 +1,74 @@
+using UnityEngine;
+using System.Collections;
+
+//*****************************************************************************
+//responsible for controlling the ferry ship
+//*****************************************************************************
+
+public class shipA : MonoBehaviour
+{
+	//public variables
+	public float delay = 0;									//delay before boat goes back and forth
+	public float speed = 0.6f;								//speed boat goes at
+	public Transform backwardTarget;						//backward target for ship
+	public Transform forwardTarget;							//forward target for ship
+
+
+
+	void Start() 		//used to start the boat moving after the game starts
+	{
+		// Random.Range with int bounds excludes the maximum, so this is 0 or 1, a coin flip for
+		// the starting direction.
+		int moveInt = Random.Range(0, 2);
+
+		if (moveInt == 0)
+		{
+			moveForward();
+		}
+		else
+		{
+			// A y angle of 180 marks the backward heading, and delayShip reads this angle to pick
+			// the next leg.
+			transform.eulerAngles = new Vector3(0, 180, 0);
+			moveBackward();
+		}
+	}
+
+
+
+	void moveForward()		//used to move the boat forwards
+	{
+		iTween.MoveTo(gameObject, iTween.Hash("position", forwardTarget, "speed", speed, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none,
+		                                      "oncomplete", "delayShip"));
+	}
+
+	void moveBackward()		//used to move the boat backwards
+	{
+		iTween.MoveTo(gameObject, iTween.Hash("position", backwardTarget, "speed", speed, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none,
+		                                      "oncomplete", "delayShip"));
+	}
+
+
+
+	IEnumerator delayShip()		//used to delay the boat so it can change directions after a certain point
+	{
+		//play the audio each time the boat moves
+		StartCoroutine(gameAudio.playSoundFX(gameAudio.cruiseShipClip, -0.5f));
+
+		//move after the delay timer
+		yield return new WaitForSeconds(delay);
+
+		// A y angle above 0, that is 180, means the ship just went backward. It now turns around
+		// and heads forward.
+		if (transform.eulerAngles.y > 0)
+		{
+			transform.eulerAngles = new Vector3(0,0,0);
+			moveForward();
+		}
+		else
+		{
+			transform.eulerAngles = new Vector3(0,180,0);
+			moveBackward();
+		}
+	}
+}
