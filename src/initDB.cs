@@ -112,7 +112,7 @@ public class initDB : MonoBehaviour
 		reader.Close();
 		reader = null;
 
-		if (fullScreen == 1)
+		if (fullScreen == 0)
 		{
 			Screen.SetResolution(currentResolutionWidth, currentResolutionHeigt, true);
 		}

@@ -1,0 +1,65 @@
+// Part of the plain stand-in for the Unity engine, which is not rebuilt here.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+	// Remembers the state played and the parameters set; nothing is animated.
+	public class Animator : Behaviour
+	{
+		public float speed = 1f;
+
+		// The state named by the last Play, null before any.
+		public string currentState { get; private set; }
+
+		// How many times Update was called from a script, and the parameters it saw the last time.
+		public int updateCount { get; private set; }
+		public IReadOnlyDictionary<string, object> parametersAtLastUpdate { get; private set; } = new Dictionary<string, object>();
+
+		// Kept apart from the fields so a clone made by Instantiate starts with its own set.
+		static readonly ConditionalWeakTable<Animator, Dictionary<string, object>> parameterTable = new ConditionalWeakTable<Animator, Dictionary<string, object>>();
+		Dictionary<string, object> values { get { return parameterTable.GetValue(this, a => new Dictionary<string, object>()); } }
+		public IReadOnlyDictionary<string, object> parameters { get { return values; } }
+
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		{
+			currentState = stateName;
+		}
+
+		public void SetBool(string name, bool value) { values[name] = value; }
+		public bool GetBool(string name)
+		{
+			object value;
+			return values.TryGetValue(name, out value) && value is bool && (bool)value;
+		}
+
+		public void Update(float deltaTime)
+		{
+			updateCount++;
+			parametersAtLastUpdate = new Dictionary<string, object>(values);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			return new AnimatorStateInfo(currentState, 1f);
+		}
+	}
+
+	public struct AnimatorStateInfo
+	{
+		readonly string stateName;
+		readonly float stateLength;
+
+		internal AnimatorStateInfo(string stateName, float length)
+		{
+			this.stateName = stateName;
+			stateLength = length;
+		}
+
+		// Every state lasts one second here.
+		public float length { get { return stateLength; } }
+
+		// The name alone or with the layer in front, as in Unity.
+		public bool IsName(string name) { return stateName != null && (name == stateName || name == "Base Layer." + stateName); }
+	}
+}
