@@ -149,7 +149,7 @@ public class gameAudio : MonoBehaviour {
 		}
 	}
 
-	public static IEnumerator playSoundFX(AudioClip soundClip, float adjustedVolume) {
+	public static IEnumerator playSoundFX(AudioClip soundClip, float adjustedVolume = 0f) {
 		// With sound at zero or below nothing plays, including the level-set jingle.
 		if(common.sound > 0) {
 			// The level-set jingle takes over the music source rather than a throwaway source,
