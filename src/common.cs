@@ -45,6 +45,7 @@ public static class common {
 	public static string currentZoneName = "Electric";
 	public static string displayZoneName = "";
 	public static int levelSet1Stars, levelSet2Stars, levelSet3Stars, levelSet4Stars, levelSet5Stars, levelSet6Stars, levelSet7Stars, levelSet8Stars, bonusLevelSet1Stars;
+	public static Dictionary<int, int> levelStars = new Dictionary<int, int>();	// each level's best
 	public static int levelSet2Status = 1, levelSet3Status = 1, levelSet4Status = 1, levelSet5Status = 1, levelSet6Status = 1, levelSet7Status = 1, levelSet8Status = 1, bonusLevelSet1Status = 1;
 
 	// flags
