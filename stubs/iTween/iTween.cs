@@ -34,6 +34,7 @@ public class iTween : MonoBehaviour
 	Vector3[] points;		// move: start, then each point in turn; rotate: start and end euler
 	float[] lengths;		// cumulative length at each point, for moves
 	Vector3 finalValue;
+	Vector3 lastSet;		// an added move: where it last put the object, so only its own step is added
 
 	// --- static API ---
 
@@ -124,7 +125,13 @@ public class iTween : MonoBehaviour
 				lowered[entry.Key.ToString().ToLowerInvariant()] = entry.Value;
 		}
 
-		// A new tween of the same kind replaces the one already running on the object.
+		// A new tween of the same kind replaces the one already running on the object; one with the
+		// very same arguments is dropped instead, as iTween does for calls repeated every frame.
+		foreach (iTween old in On(target))
+		{
+			if (old.kind == kind && old.addMode == addMode && Same(old.args, lowered))
+				return;
+		}
 		foreach (iTween old in On(target))
 		{
 			if (old.kind == kind)
@@ -140,6 +147,18 @@ public class iTween : MonoBehaviour
 		tween.easeType = ParseEnum(lowered["easetype"], EaseType.linear);
 		tween.loopType = ParseEnum(lowered["looptype"], LoopType.none);
 		running.Add(tween);
+	}
+
+	static bool Same(Hashtable a, Hashtable b)
+	{
+		if (a.Count != b.Count)
+			return false;
+		foreach (DictionaryEntry entry in b)
+		{
+			if (!a.ContainsKey(entry.Key) || !Equals(a[entry.Key], entry.Value))
+				return false;
+		}
+		return true;
 	}
 
 	static float ToFloat(object value)
@@ -197,6 +216,7 @@ public class iTween : MonoBehaviour
 	{
 		begun = true;
 		Vector3 start = Current();
+		lastSet = start;
 		List<Vector3> list = new List<Vector3>();
 		list.Add(start);
 
@@ -293,6 +313,13 @@ public class iTween : MonoBehaviour
 		}
 		else
 		{
+			// MoveAdd translates by each step, as iTween does: a jump or fall made meanwhile is kept.
+			if (addMode)
+			{
+				Vector3 step = value - lastSet;
+				lastSet = value;
+				value = Current() + step;
+			}
 			if (isLocal) transform.localPosition = value;
 			else transform.position = value;
 		}
