@@ -71,6 +71,10 @@ public class level : MonoBehaviour {
 		player.lavaKill = false;
 		player.invulnerability = false;
 		player.invulnerabilityTimer = 6;
+		player.canGrow = true;
+		player.canShrink = true;
+		player.waitToSizeUp = false;
+		player.waitToSizeDown = false;
 
 		buttonssRemaining = GameObject.FindGameObjectsWithTag("Button").Length;
 	}

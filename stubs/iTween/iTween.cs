@@ -155,7 +155,8 @@ public class iTween : MonoBehaviour
 			return false;
 		foreach (DictionaryEntry entry in b)
 		{
-			if (!a.ContainsKey(entry.Key) || !Equals(a[entry.Key], entry.Value))
+			// A Transform target may have moved since, so it never counts as the same move.
+			if (entry.Value is Transform || !a.ContainsKey(entry.Key) || !Equals(a[entry.Key], entry.Value))
 				return false;
 		}
 		return true;
@@ -346,6 +347,9 @@ public class iTween : MonoBehaviour
 	void Finish()
 	{
 		Set(reversed ? points[0] : finalValue);
+		// A finished one-shot tween is gone before its callback, so the callback may start the same move again.
+		if (loopType == LoopType.none)
+			Kill();
 
 		if (args["oncomplete"] != null)
 		{
@@ -368,8 +372,6 @@ public class iTween : MonoBehaviour
 			elapsed = 0f;
 			reversed = !reversed;
 		}
-		else
-			Kill();
 	}
 
 	void Kill()
