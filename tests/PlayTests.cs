@@ -202,6 +202,9 @@ public class PlayTests : Scene
 		}
 		Assert.Equal("1", level.lives);
 		Assert.Equal(1 - 11 * 0.0625f, Live.transform.localScale.x, 5);
+		// a body left at the spawn point (layer 12) is cleared when the next player appears there
+		Assert.NotNull(GameObject.Find("DeadPlayer 1"));
+		Assert.Null(GameObject.Find("DeadPlayer 2"));
 		Assert.False(level.showFailedMenu);
 
 		player.kill = true;

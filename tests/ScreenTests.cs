@@ -56,6 +56,7 @@ public class ScreenTests : Scene
 		Body(prefab);
 		Prefab("Prefabs/Characters/Player/Prefab_Angel");
 		Prefab("Prefabs/Effects/Sparks/Prefab_Sparks");
+		Prefab("Prefabs/Effects/Ground_Hit/Prefab_Ground_Hit");
 		Prefab("Prefabs/Effects/Stars/Prefab_Stars");
 		Prefab("Prefabs/Effects/Trail/Prefab_Trail");
 		Fill();

@@ -334,8 +334,8 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		// Unity's built-in layers; any other name gets the next free layer from 8 the first time it
-		// is asked for, and keeps it.
+		// Unity's built-in layers and the project's own: dead bodies are on layer 12, the layer that
+		// player.checkSpawn clears at the spawn point.
 		static readonly string[] names = new string[32];
 		static LayerMask()
 		{
@@ -344,6 +344,7 @@ namespace UnityEngine
 			names[2] = "Ignore Raycast";
 			names[4] = "Water";
 			names[5] = "UI";
+			names[12] = "DeadPlayer";
 		}
 
 		int m_Mask;
@@ -353,24 +354,7 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.m_Mask = intVal; return mask; }
 
-		public static int NameToLayer(string layerName)
-		{
-			if (string.IsNullOrEmpty(layerName)) return -1;
-			int found = Array.IndexOf(names, layerName);
-			if (found >= 0) return found;
-			for (int i = 8; i < 32; i++)
-			{
-				if (names[i] != null) continue;
-				names[i] = layerName;
-				return i;
-			}
-			return -1;
-		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-
-		// For the host: name a layer as the project settings would, before a script asks for it.
-		internal static void DefineLayer(int layer, string layerName) { names[layer] = layerName; }
+		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
 	}
 
 	public struct Bounds
