@@ -59,7 +59,5 @@ namespace UnityEngine
 		// Every state lasts one second here.
 		public float length { get { return stateLength; } }
 
-		// The name alone or with the layer in front, as in Unity.
-		public bool IsName(string name) { return stateName != null && (name == stateName || name == "Base Layer." + stateName); }
 	}
 }

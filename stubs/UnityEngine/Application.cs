@@ -16,11 +16,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { System.Console.WriteLine(message); }
-		public static void LogWarning(object message) { System.Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { System.Console.Error.WriteLine("Error: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 	}
 }

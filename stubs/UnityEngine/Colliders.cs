@@ -36,8 +36,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 ClosestPointOnBounds(Vector3 position) { return Physics.ClosestPoint(bounds, position); }
-
 		// The world box, whether or not the collider is enabled. A plain Collider has no shape.
 		internal virtual Bounds WorldBox() { return new Bounds(transform.position, Vector3.zero); }
 	}
@@ -61,10 +59,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
 		public float mass { get; set; } = 1f;
 		public Vector3 velocity { get; set; } = Vector3.zero;
-		public Vector3 angularVelocity { get; set; } = Vector3.zero;
 
 		public void Sleep() { }
 		public void WakeUp() { }

@@ -72,15 +72,12 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopRoutines(this, methodName); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopRoutines(this, routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopRoutines(this, routine); }
-		public void StopAllCoroutines() { Engine.StopRoutines(this, null); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

@@ -24,9 +24,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 		public static bool GetButton(string name) { return GetKey(Button(name)); }
-		public static bool GetButtonDown(string name) { return GetKeyDown(Button(name)); }
 		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		static KeyCode Button(string name)
 		{

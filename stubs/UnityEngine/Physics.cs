@@ -294,8 +294,6 @@ namespace UnityEngine
 		public Vector3 point { get { return m_Point; } }
 		// Points from the other collider towards this one.
 		public Vector3 normal { get { return m_Normal; } }
-		public Collider thisCollider { get { return m_ThisCollider; } }
-		public Collider otherCollider { get { return m_OtherCollider; } }
 	}
 
 	// What a receiver of OnCollision* learns about the other side. One contact point, at the
@@ -322,7 +320,6 @@ namespace UnityEngine
 			points = new[] { new ContactPoint { m_Point = point, m_Normal = normal, m_ThisCollider = self, m_OtherCollider = other } };
 		}
 
-		public Vector3 relativeVelocity { get { return Vector3.zero; } }
 		public Rigidbody rigidbody { get { return other.attachedRigidbody; } }
 		public Collider collider { get { return other; } }
 		// The other body's object and transform when its collider belongs to one, as in Unity.
@@ -401,14 +398,6 @@ namespace UnityEngine
 			Vector3 lo = min, hi = max;
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lo = min, hi = max, olo = bounds.min, ohi = bounds.max;
-			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-		}
-
-		public float SqrDistance(Vector3 point) { return (Physics.ClosestPoint(this, point) - point).sqrMagnitude; }
 
 		public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
 		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }

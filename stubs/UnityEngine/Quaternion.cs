@@ -88,14 +88,6 @@ namespace UnityEngine
 			return (float)d;
 		}
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
-		{
-			Vector3 n = axis.normalized;
-			double h = angle * Mathf.Deg2Rad * 0.5;
-			float s = (float)Math.Sin(h);
-			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
-		}
-
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float n = Dot(q, q);
@@ -126,29 +118,6 @@ namespace UnityEngine
 				a.z + (sign * b.z - a.z) * t,
 				a.w + (sign * b.w - a.w) * t);
 			return Normalize(r);
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			double dot = Dot(a, b);
-			float sign = 1f;
-			if (dot < 0.0)
-			{
-				dot = -dot;
-				sign = -1f;
-			}
-			if (dot > 0.9995)
-				return Lerp(a, b, t);
-			double theta = Math.Acos(dot);
-			double sinTheta = Math.Sin(theta);
-			float wa = (float)(Math.Sin((1.0 - t) * theta) / sinTheta);
-			float wb = sign * (float)(Math.Sin(t * theta) / sinTheta);
-			return Normalize(new Quaternion(
-				a.x * wa + b.x * wb,
-				a.y * wa + b.y * wb,
-				a.z * wa + b.z * wb,
-				a.w * wa + b.w * wb));
 		}
 
 		private static Quaternion Normalize(Quaternion q)

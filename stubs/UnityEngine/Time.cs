@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static float frameDelta, levelLoadTime, realStart;
+		internal static float frameDelta, levelLoadTime;
 		internal static bool inFixedStep;
 
 		// Inside FixedUpdate deltaTime is the fixed step, as in Unity.
@@ -13,7 +13,5 @@ namespace UnityEngine
 		public static float fixedTime { get; internal set; }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; internal set; }
-		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return (float)System.Diagnostics.Stopwatch.GetTimestamp() / System.Diagnostics.Stopwatch.Frequency - realStart; } }
 	}
 }

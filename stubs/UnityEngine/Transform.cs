@@ -72,7 +72,6 @@ namespace UnityEngine
 			p = Quaternion.Inverse(localRotation) * (p - localPosition);
 			return new Vector3(Divide(p.x, localScale.x), Divide(p.y, localScale.y), Divide(p.z, localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
 		// Space.Self moves along the object's own axes, as in Unity.
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
@@ -87,8 +86,6 @@ namespace UnityEngine
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
-		public bool IsChildOf(Transform other) { for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true; return false; }
 
 		// Looks among the children by name; "a/b" walks down the path.
 		public Transform Find(string name)
