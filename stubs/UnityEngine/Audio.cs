@@ -10,15 +10,6 @@ namespace UnityEngine
 		// Seconds of sound; nothing is decoded or played.
 		public float length { get; private set; }
 
-		// Unity's way to make a clip from code: length is samples over frequency.
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			var clip = new AudioClip();
-			clip.name = name;
-			clip.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-			return clip;
-		}
-
 		// Reads only the RIFF header of a PCM .wav: length is the data bytes over the bytes a second.
 		internal static AudioClip FromWav(string file, string name)
 		{
