@@ -212,6 +212,19 @@ public class iTween : MonoBehaviour
 		Finish();
 	}
 
+	/// A Vector3 as it is, or where a Transform stands (its angles, for a rotation).
+	Vector3 Target(object value, Vector3 start)
+	{
+		Transform point = value as Transform;
+		if (value is Vector3)
+			return (Vector3)value;
+		if (point == null)
+			return start;
+		if (kind == Kind.Rotate)
+			return isLocal ? point.localEulerAngles : point.eulerAngles;
+		return isLocal ? point.localPosition : point.position;
+	}
+
 	/// Reads where the tween starts from and where it ends, once the delay is over.
 	void Begin()
 	{
@@ -223,13 +236,7 @@ public class iTween : MonoBehaviour
 
 		if (kind == Kind.Rotate)
 		{
-			Vector3 target = start;
-			object rotation = args["rotation"];
-			if (rotation is Vector3)
-				target = (Vector3)rotation;
-			else if (rotation is Transform)
-				target = isLocal ? ((Transform)rotation).localEulerAngles : ((Transform)rotation).eulerAngles;
-			target = Axes(target);
+			Vector3 target = Axes(Target(args["rotation"], start));
 			finalValue = target;
 			// Turn the short way round on each axis.
 			list.Add(new Vector3(start.x + Turn(start.x, target.x),
@@ -261,13 +268,7 @@ public class iTween : MonoBehaviour
 		}
 		else
 		{
-			Vector3 target = start;
-			object position = args["position"];
-			if (position is Vector3)
-				target = (Vector3)position;
-			else if (position is Transform)
-				target = isLocal ? ((Transform)position).localPosition : ((Transform)position).position;
-			list.Add(Axes(target));
+			list.Add(Axes(Target(args["position"], start)));
 		}
 
 		points = list.ToArray();
