@@ -59,12 +59,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic { get; set; }
-		public float mass { get; set; } = 1f;
-		public Vector3 velocity { get; set; } = Vector3.zero;
-
-		public void Sleep() { }
-		public void WakeUp() { }
-		public bool IsSleeping() { return false; }
 
 		// True with the nearest hit when the body, moved along direction, would touch another
 		// collider within distance. Colliders it already overlaps are not reported, as in Unity.
@@ -120,13 +114,8 @@ namespace UnityEngine
 		bool sleeping;
 
 		public float gravityScale { get; set; } = 1f;
-		public bool isKinematic { get; set; }
-		public float mass { get; set; } = 1f;
-		public Vector2 velocity { get; set; } = Vector2.zero;
 
 		public void Sleep() { sleeping = true; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
 		public bool IsAwake() { return !sleeping; }
 	}
 
@@ -137,7 +126,5 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 center { get; set; } = Vector2.zero;
-		public Vector2 size { get; set; } = Vector2.one;
 	}
 }

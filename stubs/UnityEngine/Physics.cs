@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		// Solid pairs whose gap is at most this count as touching, like Unity's default contact
 		// offset: the scripts stop their bodies 0.005 short of a surface and still expect contact.
@@ -26,20 +25,13 @@ namespace UnityEngine
 		static readonly HashSet<Pair> ignored = new HashSet<Pair>();
 		static readonly List<Contact> contacts = new List<Contact>();
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit hit; return Raycast(origin, direction, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit hit; return Raycast(origin, direction, out hit, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit hit; return Raycast(origin, direction, out hit, distance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
 		{
-			RaycastHit[] hits = RaycastAll(origin, direction, distance, layerMask);
+			RaycastHit[] hits = RaycastAll(origin, direction, distance, DefaultRaycastLayers);
 			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
 		}
 
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
 		// Nearest first (Unity leaves the order open). A ray starting inside a box does not hit it.
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance, int layerMask)
 		{
@@ -57,7 +49,6 @@ namespace UnityEngine
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
 		// The colliders whose box comes within radius of position.
 		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
@@ -106,12 +97,9 @@ namespace UnityEngine
 				if (t2 < exit) exit = t2;
 			}
 			if (axis < 0 || enter < 0f || enter > exit || enter > maxDistance) return false;
-			Vector3 normal = Vector3.zero;
-			normal[axis] = dir[axis] > 0f ? -1f : 1f;
 			Vector3 point = origin + dir * enter;
 			point[axis] = dir[axis] > 0f ? min[axis] : max[axis];
 			hit.m_Point = point;
-			hit.m_Normal = normal;
 			hit.m_Distance = enter;
 			return true;
 		}
@@ -143,10 +131,7 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++)
 				point[i] = (Math.Max(min[i] + offset[i], tmin[i]) + Math.Min(max[i] + offset[i], tmax[i])) / 2f;
 			point[axis] = dir[axis] > 0f ? tmin[axis] : tmax[axis];
-			Vector3 normal = Vector3.zero;
-			normal[axis] = dir[axis] > 0f ? -1f : 1f;
 			hit.m_Point = point;
-			hit.m_Normal = normal;
 			hit.m_Distance = distance;
 			return true;
 		}
@@ -224,7 +209,7 @@ namespace UnityEngine
 			if (!c.trigger)
 			{
 				message = "OnCollision" + phase;
-				value = new Collision(self, other, c.boxA, c.boxB, c.a == self);
+				value = new Collision(other, c.boxA, c.boxB);
 			}
 			GameObject go = self.gameObject;
 			Rigidbody body = self.attachedRigidbody;
@@ -263,13 +248,11 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		internal Vector3 m_Point;
-		internal Vector3 m_Normal;
 		internal float m_Distance;
 		internal Collider m_Collider;
 
-		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
+		public Vector3 point { get { return m_Point; } }
+		public float distance { get { return m_Distance; } }
 		public Collider collider { get { return m_Collider; } }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		// The body's transform when the collider belongs to one, as in Unity.
@@ -287,46 +270,31 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		internal Vector3 m_Point;
-		internal Vector3 m_Normal;
-		internal Collider m_ThisCollider;
-		internal Collider m_OtherCollider;
 
 		public Vector3 point { get { return m_Point; } }
-		// Points from the other collider towards this one.
-		public Vector3 normal { get { return m_Normal; } }
 	}
 
 	// What a receiver of OnCollision* learns about the other side. One contact point, at the
-	// middle of where the boxes meet; bodies have no velocity here.
-	public class Collision : IEnumerable
+	// middle of where the boxes meet.
+	public class Collision
 	{
 		readonly Collider other;
 		readonly ContactPoint[] points;
 
-		internal Collision(Collider self, Collider other, Bounds boxA, Bounds boxB, bool selfIsA)
+		internal Collision(Collider other, Bounds a, Bounds b)
 		{
 			this.other = other;
-			Bounds mine = selfIsA ? boxA : boxB, theirs = selfIsA ? boxB : boxA;
-			Vector3 point = Vector3.zero, normal = Vector3.zero;
-			int axis = 0;
-			float least = float.PositiveInfinity;
+			Vector3 point = Vector3.zero;
 			for (int i = 0; i < 3; i++)
-			{
-				float lo = Math.Max(mine.min[i], theirs.min[i]), hi = Math.Min(mine.max[i], theirs.max[i]);
-				point[i] = (lo + hi) / 2f;
-				if (hi - lo < least) { least = hi - lo; axis = i; }
-			}
-			normal[axis] = mine.center[axis] >= theirs.center[axis] ? 1f : -1f;
-			points = new[] { new ContactPoint { m_Point = point, m_Normal = normal, m_ThisCollider = self, m_OtherCollider = other } };
+				point[i] = (Math.Max(a.min[i], b.min[i]) + Math.Min(a.max[i], b.max[i])) / 2f;
+			points = new[] { new ContactPoint { m_Point = point } };
 		}
 
 		public Rigidbody rigidbody { get { return other.attachedRigidbody; } }
-		public Collider collider { get { return other; } }
 		// The other body's object and transform when its collider belongs to one, as in Unity.
 		public Transform transform { get { return rigidbody != null ? rigidbody.transform : other.transform; } }
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : other.gameObject; } }
 		public ContactPoint[] contacts { get { return points; } }
-		public IEnumerator GetEnumerator() { return points.GetEnumerator(); }
 	}
 
 	public struct LayerMask
