@@ -68,7 +68,7 @@ namespace UnityEngine
 		public static void Release(KeyCode key) { Input.Release(key); }
 		/// <summary>Presses a key for one frame.</summary>
 		public static void Tap(KeyCode key) { Press(key); Step(); Release(key); }
-		/// <summary>The next GUI.Button drawn with this text (or texture name) answers true.</summary>
+		/// <summary>The next GUI.Button drawn with this text answers true.</summary>
 		public static void PressGUIButton(string text) { GUI.pressed = text; }
 		public static IReadOnlyList<GUIEntry> guiDrawn { get { return GUI.lastPass; } }
 
