@@ -1,6 +1,5 @@
 // Part of the plain stand-in for the Unity engine, which is not rebuilt here.
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -16,10 +15,16 @@ namespace UnityEngine
 		public int updateCount { get; private set; }
 		public IReadOnlyDictionary<string, object> parametersAtLastUpdate { get; private set; } = new Dictionary<string, object>();
 
-		// Kept apart from the fields so a clone made by Instantiate starts with its own set.
-		static readonly ConditionalWeakTable<Animator, Dictionary<string, object>> parameterTable = new ConditionalWeakTable<Animator, Dictionary<string, object>>();
-		Dictionary<string, object> values { get { return parameterTable.GetValue(this, a => new Dictionary<string, object>()); } }
+		Dictionary<string, object> values = new Dictionary<string, object>();
 		public IReadOnlyDictionary<string, object> parameters { get { return values; } }
+
+		// A copy made by Instantiate starts with its own, empty set.
+		internal override Component Copy()
+		{
+			var copy = (Animator)base.Copy();
+			copy.values = new Dictionary<string, object>();
+			return copy;
+		}
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{

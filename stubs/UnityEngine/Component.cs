@@ -36,7 +36,8 @@ namespace UnityEngine
 		public AudioSource audio { get { return go.audio; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
 
-		internal Component Copy() { return (Component)MemberwiseClone(); }
+		// The copy that Instantiate makes of an engine component.
+		internal virtual Component Copy() { return (Component)MemberwiseClone(); }
 	}
 
 	public class Behaviour : Component

@@ -14,24 +14,14 @@ namespace UnityEngine
 		public bool inCameraView = true;
 		public bool isVisible { get { return enabled && inCameraView; } }
 
-		// As in Unity, material is this renderer's own copy: a renderer cloned by Instantiate makes
-		// its own copy on first use instead of sharing the original's.
-		Material ownMaterial;
-		Renderer materialOwner;
-		public Material material
+		// As in Unity, material is this renderer's own: a copy made by Instantiate gets its own.
+		public Material material = new Material();
+
+		internal override Component Copy()
 		{
-			get
-			{
-				if (ownMaterial == null || !ReferenceEquals(materialOwner, this))
-				{
-					var copy = new Material();
-					if (ownMaterial != null) { copy.name = ownMaterial.name; copy.color = ownMaterial.color; }
-					ownMaterial = copy;
-					materialOwner = this;
-				}
-				return ownMaterial;
-			}
-			set { ownMaterial = value; materialOwner = this; }
+			var copy = (Renderer)base.Copy();
+			copy.material = new Material { name = material.name, color = material.color };
+			return copy;
 		}
 	}
 
