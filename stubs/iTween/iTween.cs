@@ -8,15 +8,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType
-	{
-		linear,
-		easeInQuad, easeOutQuad, easeInOutQuad,
-		easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart,
-		easeInSine, easeOutSine, easeInOutSine,
-		easeInExpo, easeOutExpo, easeInOutExpo
-	}
+	public enum EaseType { linear, easeOutQuad, easeInCubic, easeInQuart, easeOutQuart }
 
 	public enum LoopType { none, loop, pingPong }
 
@@ -27,7 +19,7 @@ public class iTween : MonoBehaviour
 
 	Kind kind;
 	Hashtable args;
-	bool isLocal, begun, stopped, paused, reversed, addMode;
+	bool begun, stopped, paused, reversed, addMode;
 	float delay, duration, elapsed;
 	EaseType easeType = EaseType.linear;
 	LoopType loopType = LoopType.none;
@@ -142,10 +134,9 @@ public class iTween : MonoBehaviour
 		tween.kind = kind;
 		tween.addMode = addMode;
 		tween.args = lowered;
-		tween.isLocal = lowered["islocal"] is bool && (bool)lowered["islocal"];
 		tween.delay = lowered.ContainsKey("delay") ? ToFloat(lowered["delay"]) : 0f;
-		tween.easeType = ParseEnum(lowered["easetype"], EaseType.linear);
-		tween.loopType = ParseEnum(lowered["looptype"], LoopType.none);
+		tween.easeType = lowered["easetype"] is EaseType ? (EaseType)lowered["easetype"] : EaseType.linear;
+		tween.loopType = lowered["looptype"] is LoopType ? (LoopType)lowered["looptype"] : LoopType.none;
 		running.Add(tween);
 	}
 
@@ -166,16 +157,6 @@ public class iTween : MonoBehaviour
 	{
 		try { return Convert.ToSingle(value, System.Globalization.CultureInfo.InvariantCulture); }
 		catch { return 0f; }
-	}
-
-	static T ParseEnum<T>(object value, T fallback) where T : struct
-	{
-		if (value is T)
-			return (T)value;
-		T parsed;
-		if (value != null && Enum.TryParse(value.ToString(), true, out parsed))
-			return parsed;
-		return fallback;
 	}
 
 	// --- running ---
@@ -220,9 +201,7 @@ public class iTween : MonoBehaviour
 			return (Vector3)value;
 		if (point == null)
 			return start;
-		if (kind == Kind.Rotate)
-			return isLocal ? point.localEulerAngles : point.eulerAngles;
-		return isLocal ? point.localPosition : point.position;
+		return kind == Kind.Rotate ? point.eulerAngles : point.position;
 	}
 
 	/// Reads where the tween starts from and where it ends, once the delay is over.
@@ -245,25 +224,15 @@ public class iTween : MonoBehaviour
 		}
 		else if (addMode)
 		{
-			Vector3 amount = args["amount"] is Vector3 ? (Vector3)args["amount"] : Vector3.zero;
-			if (args.ContainsKey("x")) amount.x = ToFloat(args["x"]);
-			if (args.ContainsKey("y")) amount.y = ToFloat(args["y"]);
-			if (args.ContainsKey("z")) amount.z = ToFloat(args["z"]);
 			// The amount is in the object's own space, so a crab turned round moves the way it faces.
-			Quaternion turn = isLocal ? transform.localRotation : transform.rotation;
-			list.Add(start + turn * amount);
+			list.Add(start + transform.rotation * Axes(Vector3.zero));
 		}
-		else if (args["path"] is Transform[] || args["path"] is Vector3[])
+		else if (args["path"] is Transform[])
 		{
-			if (args["path"] is Vector3[])
-				list.AddRange((Vector3[])args["path"]);
-			else
+			foreach (Transform point in (Transform[])args["path"])
 			{
-				foreach (Transform point in (Transform[])args["path"])
-				{
-					if (point != null)
-						list.Add(isLocal ? point.localPosition : point.position);
-				}
+				if (point != null)
+					list.Add(point.position);
 			}
 		}
 		else
@@ -301,18 +270,13 @@ public class iTween : MonoBehaviour
 
 	Vector3 Current()
 	{
-		if (kind == Kind.Rotate)
-			return isLocal ? transform.localEulerAngles : transform.eulerAngles;
-		return isLocal ? transform.localPosition : transform.position;
+		return kind == Kind.Rotate ? transform.eulerAngles : transform.position;
 	}
 
 	void Set(Vector3 value)
 	{
 		if (kind == Kind.Rotate)
-		{
-			if (isLocal) transform.localEulerAngles = value;
-			else transform.eulerAngles = value;
-		}
+			transform.eulerAngles = value;
 		else
 		{
 			// MoveAdd translates by each step, as iTween does: a jump or fall made meanwhile is kept.
@@ -322,8 +286,7 @@ public class iTween : MonoBehaviour
 				lastSet = value;
 				value = Current() + step;
 			}
-			if (isLocal) transform.localPosition = value;
-			else transform.position = value;
+			transform.position = value;
 		}
 	}
 
@@ -403,22 +366,10 @@ public class iTween : MonoBehaviour
 		if (t >= 1f) return 1f;
 		switch (type)
 		{
-			case EaseType.easeInQuad: return t * t;
 			case EaseType.easeOutQuad: return 1f - (1f - t) * (1f - t);
-			case EaseType.easeInOutQuad: return InOut(t, 2);
 			case EaseType.easeInCubic: return t * t * t;
-			case EaseType.easeOutCubic: return 1f - MathF.Pow(1f - t, 3f);
-			case EaseType.easeInOutCubic: return InOut(t, 3);
 			case EaseType.easeInQuart: return t * t * t * t;
 			case EaseType.easeOutQuart: return 1f - MathF.Pow(1f - t, 4f);
-			case EaseType.easeInOutQuart: return InOut(t, 4);
-			case EaseType.easeInSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-			case EaseType.easeOutSine: return MathF.Sin(t * MathF.PI / 2f);
-			case EaseType.easeInOutSine: return (1f - MathF.Cos(t * MathF.PI)) / 2f;
-			case EaseType.easeInExpo: return MathF.Pow(2f, 10f * (t - 1f));
-			case EaseType.easeOutExpo: return 1f - MathF.Pow(2f, -10f * t);
-			case EaseType.easeInOutExpo:
-				return t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : 1f - MathF.Pow(2f, 10f - 20f * t) / 2f;
 			default: return t;
 		}
 	}
@@ -430,13 +381,5 @@ public class iTween : MonoBehaviour
 		if (d > 180f) d -= 360f;
 		if (d < -180f) d += 360f;
 		return d;
-	}
-
-	/// Accelerates through the first half and slows through the second with power n.
-	static float InOut(float t, int n)
-	{
-		if (t < 0.5f)
-			return MathF.Pow(2f * t, n) / 2f;
-		return 1f - MathF.Pow(2f - 2f * t, n) / 2f;
 	}
 }
