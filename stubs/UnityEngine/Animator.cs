@@ -63,6 +63,5 @@ namespace UnityEngine
 
 		// Every state lasts one second here.
 		public float length { get { return stateLength; } }
-
 	}
 }
