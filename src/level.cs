@@ -126,7 +126,7 @@ public class level : MonoBehaviour {
 		player.disableTimeStopEffect = true;
 	}
 
-	static void pause(bool paused) {
+	public static void pause(bool paused) {
 		if(OnPause != null) {
 			OnPause(paused);
 		}

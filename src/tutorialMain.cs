@@ -4,8 +4,8 @@ using System.Collections;
 
 /// <summary>
 /// The tutorial's state, one instance in each Tutorial scene. It marks the tutorial while it runs,
-/// finds the three power-up labels, keeps the lives and coins, and reads the power-up hotkeys
-/// itself, because levelPlayer ignores scenes whose names start with T.
+/// finds the three power-up labels, keeps the lives and coins and draws them at levelPlayer's places,
+/// and reads the power-up hotkeys itself, because levelPlayer ignores scenes whose names start with T.
 /// </summary>
 public class tutorialMain : MonoBehaviour {
 
@@ -18,6 +18,8 @@ public class tutorialMain : MonoBehaviour {
 	// what the tutorial shows
 	public static string lives = "12";
 	public static string coins = "0";
+
+	levelPlayer hud;
 
 	void Awake() {
 		common.onTutorial = true;
@@ -33,6 +35,10 @@ public class tutorialMain : MonoBehaviour {
 
 		getLives();
 		getCoins();
+	}
+
+	void Start() {
+		hud = (levelPlayer)FindObjectOfType(typeof(levelPlayer));
 	}
 
 	void Update() {
@@ -56,11 +62,13 @@ public class tutorialMain : MonoBehaviour {
 	// the same freeze as a play level's, for as long
 	IEnumerator freezeTime() {
 		freezeEnemies = true;
+		level.pause(true);
 		StartCoroutine(gameAudio.playSoundFX(gameAudio.timeStopClip));
 		player.triggerTimeStopEffect = true;
 
 		yield return new WaitForSeconds(level.freezeDuration);
 
+		level.pause(false);
 		freezeEnemies = false;
 		Destroy(GameObject.Find("TimeStopAudio"));
 		player.disableTimeStopEffect = true;
@@ -71,6 +79,17 @@ public class tutorialMain : MonoBehaviour {
 		if(freezeEnemies) {
 			freezeEnemies = false;
 			Destroy(GameObject.Find("TimeStopAudio"));
+		}
+	}
+
+	// the lives and coins, as a play level's HUD draws them
+	void OnGUI() {
+		if(hud != null) {
+			levelPlayer.playerUIStruct ui = hud.playerUI;
+			GUI.DrawTexture(ui.livesImageRect, ui.livesTexture);
+			GUI.Label(ui.livesTextRect, lives);
+			GUI.DrawTexture(ui.coinsImageRect, ui.coinsTexture);
+			GUI.Label(ui.coinsDisplayRect, coins);
 		}
 	}
 

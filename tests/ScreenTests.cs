@@ -70,6 +70,7 @@ public class ScreenTests : Scene
 			foreach (string label in new[] { "Text_Grow", "Text_Shrink", "Text_Invulnerability" })
 				new GameObject(label).AddComponent<Text>().text = "1";
 			var tutorial = new GameObject("Tutorial");
+			tutorial.AddComponent<levelPlayer>();
 			tutorial.AddComponent<tutorialMain>();
 			if (Application.loadedLevelName == "Tutorial3") tutorial.AddComponent<tutorial3>();
 		}
@@ -87,6 +88,26 @@ public class ScreenTests : Scene
 		floor.AddComponent<BoxCollider>().size = new Vector3(40, 1, 1);
 		Body(new GameObject("Player"));
 		Engine.StepSeconds(1f);
+	}
+
+	// A crab walking from x 8 to 14 on the floor.
+	static Transform Crab()
+	{
+		var go = new GameObject("Crab");
+		go.transform.position = new Vector3(8, 0, 0);
+		go.AddComponent<Rigidbody>().isKinematic = true;
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<SpriteRenderer>();
+		go.AddComponent<Animator>();
+		new GameObject("Splat").transform.parent = go.transform;
+		go.transform.FindChild("Splat").gameObject.AddComponent<ParticleSystem>();
+		var walker = go.AddComponent<crab>();
+		walker.speed = 4f;
+		walker.delay = 0.5f;
+		walker.backwardTarget = go.transform;
+		walker.forwardTarget = new GameObject("Forward").transform;
+		walker.forwardTarget.position = new Vector3(14, 0, 0);
+		return go.transform;
 	}
 
 	static Transform live { get { return GameObject.Find("Player").transform; } }
@@ -237,19 +258,28 @@ public class ScreenTests : Scene
 	}
 
 	[Fact]
-	public void ATutorialCountsLivesAndCoinsAndRestartsWithAllLivesAfterTheTwelfthDeath()
+	public void ATutorialDrawsItsLivesAndCoinsAndRestartsWithAllLivesAfterTheTwelfthDeath()
 	{
 		Open("Tutorial2");
-		common.currentSmallCoins = "3";
-		tutorialMain.getCoins();
+		var hud = Object.FindObjectOfType<levelPlayer>().playerUI;
+		Assert.Equal(new[] { "12", "0" }, new[] { Shown(hud.livesTextRect), Shown(hud.coinsDisplayRect) });
+		Assert.Contains(Engine.guiDrawn, e => e.kind == "Texture" && e.rect.Equals(hud.coinsImageRect));
+		new GameObject("Large_Coin_End");
+		var coin = new GameObject("Coin") { tag = "SmallCoin" };
+		coin.transform.position = live.position;
+		coin.AddComponent<Renderer>();
+		coin.AddComponent<BoxCollider>().isTrigger = true;
+		coin.AddComponent<coin>();
+		Engine.Step(2);
+		Assert.Equal("1", Shown(hud.coinsDisplayRect));
 		Die();
-		Assert.Equal(new[] { "11", "3" }, new[] { tutorialMain.lives, tutorialMain.coins });
+		Assert.Equal(new[] { "11", "1" }, new[] { Shown(hud.livesTextRect), Shown(hud.coinsDisplayRect) });
 		player.playerNumber = "11";
 		player.kill = true;
 		Assert.True(Engine.StepUntil(() => Engine.levelsLoaded.Count > 0, 2f));
 		Assert.Equal("Tutorial2", Application.loadedLevelName);
 		Fill();
-		Assert.Equal(new[] { "12", "0" }, new[] { tutorialMain.lives, tutorialMain.coins });
+		Assert.Equal(new[] { "12", "0" }, new[] { Shown(hud.livesTextRect), Shown(hud.coinsDisplayRect) });
 		Assert.Empty(Engine.errors);
 	}
 
@@ -268,7 +298,18 @@ public class ScreenTests : Scene
 		Engine.Step();
 		Assert.True(player.invulnerability);
 		Assert.Equal("0", tutorialMain.text_Invulnerability.text);
-		Assert.DoesNotContain(Engine.guiDrawn, e => e.kind == "Label");
+		Assert.DoesNotContain(Engine.guiDrawn, e => e.text == "Press I for the shield");
+		// a crab holds still from F until the freeze has passed, then walks on
+		Transform crab = Crab();
+		Engine.StepSeconds(1f);
+		Engine.Tap(common.freezeKey);
+		Engine.Step();
+		Vector3 held = crab.position;
+		Engine.StepSeconds(level.freezeDuration - 0.2f);
+		Assert.Equal(held, crab.position);
+		Assert.True(Engine.StepUntil(() => crab.position != held, 0.5f));
+		Assert.False(tutorialMain.freezeEnemies);
+		// a scene change cuts a second freeze short
 		Engine.Tap(common.freezeKey);
 		Assert.True(tutorialMain.freezeEnemies);
 		Door();
