@@ -89,7 +89,7 @@ public class EnemyTests : Scene
 		Engine.Step(2);
 	}
 
-	static dynamic Walker(Type type, float x, float back, float forward)
+	internal static dynamic Walker(Type type, float x, float back, float forward)
 	{
 		GameObject go = Thing(type.Name, x, 0.5f);
 		go.AddComponent<Rigidbody>().isKinematic = true;

@@ -90,26 +90,6 @@ public class ScreenTests : Scene
 		Engine.StepSeconds(1f);
 	}
 
-	// A crab walking from x 8 to 14 on the floor.
-	static Transform Crab()
-	{
-		var go = new GameObject("Crab");
-		go.transform.position = new Vector3(8, 0, 0);
-		go.AddComponent<Rigidbody>().isKinematic = true;
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<SpriteRenderer>();
-		go.AddComponent<Animator>();
-		new GameObject("Splat").transform.parent = go.transform;
-		go.transform.FindChild("Splat").gameObject.AddComponent<ParticleSystem>();
-		var walker = go.AddComponent<crab>();
-		walker.speed = 4f;
-		walker.delay = 0.5f;
-		walker.backwardTarget = go.transform;
-		walker.forwardTarget = new GameObject("Forward").transform;
-		walker.forwardTarget.position = new Vector3(14, 0, 0);
-		return go.transform;
-	}
-
 	static Transform live { get { return GameObject.Find("Player").transform; } }
 
 	static void Door()
@@ -160,13 +140,9 @@ public class ScreenTests : Scene
 			.Select(r => Engine.guiDrawn.Last(e => e.kind == "Texture" && e.rect.Equals(r)).image).ToArray();
 	}
 
-	[Fact]
-	public void TheHUDShowsLivesAndCoinsThatChangeWhenThePlayerTakesACoinOrDies()
+	// The drawn lives and coins start at 12 and 0, and follow a coin taken and a death.
+	static void ShowsACoinAndADeath(levelPlayer.playerUIStruct ui)
 	{
-		common.onTutorial = true;
-		Open("Level1");
-		Assert.False(common.onTutorial);
-		var ui = Object.FindObjectOfType<levelPlayer>().playerUI;
 		Assert.Equal(new[] { "12", "0" }, new[] { Shown(ui.livesTextRect), Shown(ui.coinsDisplayRect) });
 		new GameObject("Large_Coin_End");
 		var coin = new GameObject("Coin") { tag = "SmallCoin" };
@@ -178,6 +154,15 @@ public class ScreenTests : Scene
 		Assert.Equal("1", Shown(ui.coinsDisplayRect));
 		Die();
 		Assert.Equal(new[] { "11", "1" }, new[] { Shown(ui.livesTextRect), Shown(ui.coinsDisplayRect) });
+	}
+
+	[Fact]
+	public void TheHUDShowsLivesAndCoinsThatChangeWhenThePlayerTakesACoinOrDies()
+	{
+		common.onTutorial = true;
+		Open("Level1");
+		Assert.False(common.onTutorial);
+		ShowsACoinAndADeath(Object.FindObjectOfType<levelPlayer>().playerUI);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -262,18 +247,8 @@ public class ScreenTests : Scene
 	{
 		Open("Tutorial2");
 		var hud = Object.FindObjectOfType<levelPlayer>().playerUI;
-		Assert.Equal(new[] { "12", "0" }, new[] { Shown(hud.livesTextRect), Shown(hud.coinsDisplayRect) });
 		Assert.Contains(Engine.guiDrawn, e => e.kind == "Texture" && e.rect.Equals(hud.coinsImageRect));
-		new GameObject("Large_Coin_End");
-		var coin = new GameObject("Coin") { tag = "SmallCoin" };
-		coin.transform.position = live.position;
-		coin.AddComponent<Renderer>();
-		coin.AddComponent<BoxCollider>().isTrigger = true;
-		coin.AddComponent<coin>();
-		Engine.Step(2);
-		Assert.Equal("1", Shown(hud.coinsDisplayRect));
-		Die();
-		Assert.Equal(new[] { "11", "1" }, new[] { Shown(hud.livesTextRect), Shown(hud.coinsDisplayRect) });
+		ShowsACoinAndADeath(hud);
 		player.playerNumber = "11";
 		player.kill = true;
 		Assert.True(Engine.StepUntil(() => Engine.levelsLoaded.Count > 0, 2f));
@@ -300,7 +275,7 @@ public class ScreenTests : Scene
 		Assert.Equal("0", tutorialMain.text_Invulnerability.text);
 		Assert.DoesNotContain(Engine.guiDrawn, e => e.text == "Press I for the shield");
 		// a crab holds still from F until the freeze has passed, then walks on
-		Transform crab = Crab();
+		Transform crab = EnemyTests.Walker(typeof(crab), 8, 8, 14).transform;
 		Engine.StepSeconds(1f);
 		Engine.Tap(common.freezeKey);
 		Engine.Step();
