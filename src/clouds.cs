@@ -162,8 +162,6 @@ public class clouds : MonoBehaviour
 		
 		level.cloudSizesAvailable.Remove(newSize);
 		
-		// The left and right flags are not set here, so after the first reset the decrement branch
-		// skips and the direction counts only grow.
 		int startPosition = Random.Range(1,3);
 
 		if(startPosition == 1)
@@ -172,11 +170,13 @@ public class clouds : MonoBehaviour
 			{
 				endPosition = leftEnd.position;
 				level.cloudsGoingLeft++;
+				left = true;
 			}
 			else
 			{
 				endPosition = rightEnd.position;
 				level.cloudsGoingRight++;
+				right = true;
 			}
 		}
 		else if(startPosition == 2)
@@ -185,11 +185,13 @@ public class clouds : MonoBehaviour
 			{
 				endPosition = rightEnd.position;
 				level.cloudsGoingRight++;
+				right = true;
 			}
 			else
 			{
 				endPosition = leftEnd.position;
 				level.cloudsGoingLeft++;
+				left = true;
 			}
  		}
 		

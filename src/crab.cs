@@ -63,13 +63,11 @@ public class crab : MonoBehaviour {
 								foreach(RaycastHit hit2 in rigidbody.SweepTestAll(Vector3.right,2.5f)) {	// check right of enemy
 									if(hit2.transform.tag == "DeadPlayer") {
 										trapped = true;	// if there is already a dead player, we are trapped
-										// Returning here skips the trapped block below this frame;
-										// it runs on the next FixedUpdate when the same sweep no
-										// longer returns early.
-										return;
+										break;
 									}
 								}
-								moveCrab();
+								if(!trapped) moveCrab();
+								break;	// one turn a step, however many colliders the body has
 							}
 						}
 					} else		// if moving left
@@ -82,10 +80,11 @@ public class crab : MonoBehaviour {
 								foreach(RaycastHit hit2 in rigidbody.SweepTestAll(-Vector3.right,2.5f)) {	// check left of enemy
 									if(hit2.transform.tag == "DeadPlayer") {
 										trapped = true;	// if there is already a dead player, we are trapped
-										return;
+										break;
 									}
 								}
-								moveCrab();
+								if(!trapped) moveCrab();
+								break;	// one turn a step, however many colliders the body has
 							}
 						}
 					}
@@ -111,10 +110,11 @@ public class crab : MonoBehaviour {
 								foreach(RaycastHit hit2 in rigidbody.SweepTestAll(Vector3.right,2.5f)) {	// check right of enemy
 									if(hit2.transform.tag == "DeadPlayer") {
 										trapped = true;	// if there is already a dead player, we are trapped
-										return;
+										break;
 									}
 								}
-								moveCrab();
+								if(!trapped) moveCrab();
+								break;	// one turn a step, however many colliders the body has
 							}
 						}
 					} else		// if moving left
@@ -127,10 +127,11 @@ public class crab : MonoBehaviour {
 								foreach(RaycastHit hit2 in rigidbody.SweepTestAll(-Vector3.right,2.5f)) {	// check left of enemy
 									if(hit2.transform.tag == "DeadPlayer") {
 										trapped = true;	// if there is already a dead player, we are trapped
-										return;
+										break;
 									}
 								}
-								moveCrab();
+								if(!trapped) moveCrab();
+								break;	// one turn a step, however many colliders the body has
 							}
 						}
 					}

@@ -64,10 +64,13 @@ public class crate : MonoBehaviour
 							jumpSpeedFixed = hit.distance - 0.005f;
 							collidingSides[0] = true;
 							inAir = false;
-							jumpSpeedFixed = 0;
 						}
 						
 						transform.Translate(transform.up * jumpSpeedFixed);
+
+						// Cleared after moving, so the fall starts from rest.
+						if (collidingSides[0])
+							jumpSpeedFixed = 0;
 						
 						// Below this the rise counts as over and the falling branch takes over
 						// next step.

@@ -9,7 +9,7 @@ public class crow : MonoBehaviour {
 	public multiDimensionTransform[] targets;
 	
 	bool delayEgg;
-	bool canDropEgg;
+	bool canDropEgg = true;
 	bool goingLeft;
 	bool goingRight;
 	bool moving;

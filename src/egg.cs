@@ -43,6 +43,7 @@ public class egg : MonoBehaviour
 						eggCollider.enabled = true;
 					
 					renderer.enabled = true;
+					explosion.transform.GetChild(0).gameObject.SetActive(true);
 					explosion.Stop();
 					explosion.Clear();
 				}
@@ -71,7 +72,7 @@ public class egg : MonoBehaviour
 		// effectPlaying blocks a second splat until Update has consumed it.
 		if (!effectPlaying)
 		{
-			for (int i = 0; i < collision.contacts.Length; i++)
+			for (int i = 0; i < collision.contacts.Length && !effectPlaying; i++)
 			{
 				// Birds never splat eggs.
 				if (collision.transform.tag != "Bird")

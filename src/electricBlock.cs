@@ -35,10 +35,13 @@ public class electricBlock : MonoBehaviour
 					jumpSpeedFixed = hit.distance - 0.005f;
 					collidingSides[0] = true;;
 					inAir = false;
-					jumpSpeedFixed = 0;
 				}
 				
 				transform.Translate(transform.up * jumpSpeedFixed);
+
+				// Cleared after moving, so the fall starts from rest.
+				if (collidingSides[0])
+					jumpSpeedFixed = 0;
 				
 				// Near zero rise speed switches to falling.
 				if (jumpSpeedFixed <= 0.002f)

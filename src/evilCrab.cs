@@ -126,14 +126,13 @@ public class evilCrab : MonoBehaviour {
 									if (recursivehit.transform.tag == "DeadPlayer")
 									{
 										trapped = true;
-										// Returning skips the overhead check for this step; the
-										// trapped idle begins on the next FixedUpdate.
-										return;
+										break;
 									}
 												
 								}
 								
-								moveCrab();
+								if (!trapped) moveCrab();
+								break;	// one turn a step, however many colliders the body has
 								
 							}
 						}
@@ -170,12 +169,13 @@ public class evilCrab : MonoBehaviour {
 									if (recursivehit.transform.tag == "DeadPlayer")
 									{
 										trapped = true;
-										return;
+										break;
 									}
 												
 								}
 								
-								moveCrab();
+								if (!trapped) moveCrab();
+								break;	// one turn a step, however many colliders the body has
 								
 							}
 						}
@@ -229,12 +229,13 @@ public class evilCrab : MonoBehaviour {
 									if (recursivehit.transform.tag == "DeadPlayer")
 									{
 										trapped = true;
-										return;
+										break;
 									}
 												
 								}
 								
-								moveCrab();
+								if (!trapped) moveCrab();
+								break;	// one turn a step, however many colliders the body has
 								
 							}
 							
@@ -271,12 +272,13 @@ public class evilCrab : MonoBehaviour {
 									if (recursivehit.transform.tag == "DeadPlayer")
 									{
 										trapped = true;
-										return;
+										break;
 									}
 												
 								}
 								
-								moveCrab();
+								if (!trapped) moveCrab();
+								break;	// one turn a step, however many colliders the body has
 								
 							}
 						}

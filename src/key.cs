@@ -40,10 +40,13 @@ public class key : MonoBehaviour
 						jumpSpeedFixed = hit.distance - 0.005f;
 						collidingSides[0] = true;;
 						inAir = false;
-						jumpSpeedFixed = 0;
 					}
 					
 					transform.Translate(transform.up * jumpSpeedFixed);
+
+					// Cleared after moving, so the fall starts from rest.
+					if (collidingSides[0])
+						jumpSpeedFixed = 0;
 					
 					// Rise ends when speed drops to 0.002 or less.
 					if (jumpSpeedFixed <= 0.002f)

@@ -52,23 +52,23 @@ public class lobster : MonoBehaviour {
                 if (this.reversed) {
                     if (this.direction == 0f) {
                         foreach (RaycastHit sweepHit in this.rigidbody.SweepTestAll(-Vector3.right, 1f)) {
-                            // In this branch only, touching the Player kills it without turning
-                            // the lobster. The other three branches also call moveLobster.
                             if ((sweepHit.transform.tag == "Player") && ((sweepHit.distance < 0.5f) && !player.invulnerability)) {
                                 player.kill = true;
+                                this.moveLobster();
                             }
                             else {
                                 if ((sweepHit.transform.tag == "DeadPlayer") && (sweepHit.distance < 0.5f)) {
                                     // With a body ahead, the lobster checks 2.5 units behind. A
-                                    // second body there boxes it in, so it sets trapped and stops
-                                    // processing this step. Otherwise it turns around.
+                                    // second body there boxes it in, so it sets trapped. Otherwise
+                                    // it turns around.
                                     foreach (RaycastHit behindHit in this.rigidbody.SweepTestAll(Vector3.right, 2.5f)) {
                                         if (behindHit.transform.tag == "DeadPlayer") {
                                             this.trapped = true;
-                                            return;
+                                            break;
                                         }
                                     }
-                                    this.moveLobster();
+                                    if (!this.trapped) this.moveLobster();
+                                    break; // one turn a step, however many colliders the body has
                                 }
                             }
                         }
@@ -84,17 +84,17 @@ public class lobster : MonoBehaviour {
                                     foreach (RaycastHit behindHit in this.rigidbody.SweepTestAll(-Vector3.right, 2.5f)) {
                                         if (behindHit.transform.tag == "DeadPlayer") {
                                             this.trapped = true;
-                                            return;
+                                            break;
                                         }
                                     }
-                                    this.moveLobster();
+                                    if (!this.trapped) this.moveLobster();
+                                    break; // one turn a step, however many colliders the body has
                                 }
                             }
                         }
                     }
-                    // This runs one step after trapped is set, because the return above skips it.
-                    // It freezes the tween and enters the trapped idle, which also stops the front
-                    // checks.
+                    // This freezes the tween and enters the trapped idle, which also stops the
+                    // front checks.
                     if (this.trapped) {
                         this.trapped = false;
                         iTween.Stop(this.gameObject);
@@ -114,10 +114,11 @@ public class lobster : MonoBehaviour {
                                     foreach (RaycastHit behindHit in this.rigidbody.SweepTestAll(Vector3.right, 2.5f)) {
                                         if (behindHit.transform.tag == "DeadPlayer") {
                                             this.trapped = true;
-                                            return;
+                                            break;
                                         }
                                     }
-                                    this.moveLobster();
+                                    if (!this.trapped) this.moveLobster();
+                                    break; // one turn a step, however many colliders the body has
                                 }
                             }
                         }
@@ -133,10 +134,11 @@ public class lobster : MonoBehaviour {
                                     foreach (RaycastHit behindHit in this.rigidbody.SweepTestAll(-Vector3.right, 2.5f)) {
                                         if (behindHit.transform.tag == "DeadPlayer") {
                                             this.trapped = true;
-                                            return;
+                                            break;
                                         }
                                     }
-                                    this.moveLobster();
+                                    if (!this.trapped) this.moveLobster();
+                                    break; // one turn a step, however many colliders the body has
                                 }
                             }
                         }

@@ -11,7 +11,7 @@ public class particleSystemLayerSmoke : MonoBehaviour
 		GameObject[] tempArray = GameObject.FindGameObjectsWithTag("SpecialEffect");
 		for (int i = 0; i < tempArray.Length; i++)
 		{
-			tempArray[i].particleSystem.renderer.sortingLayerName = "foreground";
+			tempArray[i].particleSystem.renderer.sortingLayerName = "Foreground";
 			tempArray[i].particleSystem.renderer.sortingOrder = layer;
 		}
 	}

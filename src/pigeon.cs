@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class pigeon : MonoBehaviour {
     private Animator pigeonAnimator;
-    private bool canDropEgg;
+    private bool canDropEgg = true;
     private bool delayEgg;
     private float delayTimer;
     public float delay;

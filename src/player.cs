@@ -601,7 +601,6 @@ public class player : MonoBehaviour {
 						jumpSpeedFixed = (hit.distance - 0.005f);
 						collidingSides[0] = true;
 						inAir = false;
-						jumpSpeedFixed = 0;
 						
 						bool collisionFound = false;
 						
@@ -641,6 +640,12 @@ public class player : MonoBehaviour {
 				}
 				
 				transform.Translate(transform.up * jumpSpeedFixed);
+
+				// Cleared after moving, so the fall starts from rest.
+				if (collidingSides[0])
+				{
+					jumpSpeedFixed = 0;
+				}
 
 				// Below 0.002 per tick the rise is treated as the apex, and falling takes over
 				// next tick.
@@ -2131,6 +2136,11 @@ public class player : MonoBehaviour {
 			// then runs a frame later.
 			dead = true;
 		}
+		else
+		{
+			// A second touch in the same step, or a death already taken, kills no second time.
+			yield break;
+		}
 	
 		yield return 0;
 		
@@ -2142,12 +2152,12 @@ public class player : MonoBehaviour {
 		inLava = true;
 		disable = true;
 
-		// The shield is cleared and its timer set to 10 so it cannot show on a sinking body.
+		// The shield is cleared and its timer reset to 6, so the next shield lasts its full time.
 		renderer.material.color = new Color(1, 1, 1, 1);
 
 		invulnerability = false;
 
-		invulnerabilityTimer = 10;
+		invulnerabilityTimer = 6;
 
 		yield return 0;
 		

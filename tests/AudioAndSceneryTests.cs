@@ -182,6 +182,10 @@ public class AudioAndSceneryTests : Scene
 		}, 20f);
 
 		foreach (clouds c in clouds) Assert.True(ends.ContainsKey(c.transform));
+		// each pass gives back its direction's slot: still four clouds, at most three a way
+		Engine.StepSeconds(20f);
+		Assert.Equal(4, level.cloudsGoingLeft + level.cloudsGoingRight);
+		Assert.InRange(level.cloudsGoingLeft, 1, 3);
 		Assert.All(clouds, c => Assert.Equal(5f, c.transform.position.y, 3));
 		Assert.All(travellers.Concat(new Component[] { wave, buoy }), t => Assert.Equal(2, ends[t.transform].Count));
 		Assert.Equal(-2f, wave.position.y, 3);
@@ -211,7 +215,7 @@ public class AudioAndSceneryTests : Scene
 		spark.Play();
 		spark.gameObject.AddComponent<destroyEffect>();
 		Engine.Step();
-		Assert.Equal(new[] { "Foreground2", "Foreground", "Foreground2", "foreground" }, new Component[] { glow, spark, sprite, smoke }.Select(s => s.renderer.sortingLayerName));
+		Assert.Equal(new[] { "Foreground2", "Foreground", "Foreground2", "Foreground" }, new Component[] { glow, spark, sprite, smoke }.Select(s => s.renderer.sortingLayerName));
 		Assert.Equal(new[] { 7, 7, 3, 5 }, new Component[] { glow, spark, sprite, smoke }.Select(s => s.renderer.sortingOrder));
 		Assert.Same(whale.transform, spark.transform.parent);
 		Engine.StepSeconds(0.5f);

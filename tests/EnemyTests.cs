@@ -212,12 +212,15 @@ public class EnemyTests : Scene
 			Assert.Equal(180f, Yaw(t));
 			Assert.Equal("DeadPlayer", GameObject.Find("DeadPlayer 1").tag);
 			Assert.Equal(Spawn, Hero.transform.position.x);
+			Body(2.5f);
 
-			// the next leg ends at the body, not at the forward target
+			// the next leg ends at the two bodies, not at the forward target, and turns once
 			Assert.True(Step(() => t.position.x == -3f, 1.5f));
 			Assert.True(Step(() => Yaw(t) == 0f, 0.6f));
 			Assert.True(Step(() => Yaw(t) == 180f, 1.5f));
 			Assert.InRange(t.position.x, 0.99f, 1.5f);
+			Engine.Step(3);
+			Assert.True(t.position.x < 1f, "and walks away from them");
 
 			// a player landing on top dies and takes the walker with it
 			Hero.transform.position = new Vector3(t.position.x, 1.6f, 0);
@@ -225,7 +228,7 @@ public class EnemyTests : Scene
 			Assert.False(walker.collider.enabled);
 			Assert.True(t.GetChild(0).particleSystem.isPlaying);
 			Engine.Step(2);
-			Assert.Equal(2, Deaths);
+			Assert.Equal(3, Deaths);
 			Assert.Empty(Engine.errors);
 		}
 	}
@@ -243,6 +246,7 @@ public class EnemyTests : Scene
 			Animator animator = walker.GetComponent<Animator>();
 			Assert.True(Step(() => animator.currentState != null && animator.currentState.EndsWith("_Trapped"), 1f));
 			float x = t.position.x;
+			Assert.InRange(x, 1.5f, 2f);
 			Engine.StepSeconds(6);
 			Assert.Equal(x, t.position.x);
 
@@ -292,6 +296,10 @@ public class EnemyTests : Scene
 	{
 		foreach (Type type in birds)
 		{
+			StartLevel();
+			egg free = ((GameObject)Bird(type, 3, new[] { new Vector3(0, 6, 0), new Vector3(10, 6, 0) }).egg).GetComponent<egg>();
+			Assert.True(Step(() => free.falling, 3f), "a bird that meets no zone drops its egg too");
+
 			StartLevel();
 			Box(Thing("Zone", 0, 6, "NoDropZone"), 3, 3, true);
 			dynamic bird = Bird(type, 3, new[] { new Vector3(0, 6, 0), new Vector3(5, 8, 0), new Vector3(10, 6, 0) }, new[] { new Vector3(10, 6, 0), new Vector3(5, 8, 0), new Vector3(0, 6, 0) });

@@ -263,6 +263,20 @@ public class PlayTests : Scene
 		Assert.True(top > 4f);
 		Assert.Equal(true, spring.GetComponent<Animator>().parametersAtLastUpdate["Spring"]);
 		Assert.False(spring.GetComponent<Animator>().GetBool("Spring"));
+
+		// a shield after the sink lasts six seconds; held between two electric walls as it ends,
+		// the player dies once
+		float apart = 0.5f + fourth.transform.localScale.x / 2 + 0.005f;
+		Box("Electric", 25 - apart, 0.5f, 1, 1, "Electric");
+		Box("Electric", 25 + apart, 0.5f, 1, 1, "Electric");
+		fourth.transform.position = new Vector3(25, 2, 0);
+		Engine.StepSeconds(2.5f);
+		player.invulnerability = true;
+		Hold(common.rightKey, 0.05f);
+		Hold(common.leftKey, 0.05f);
+		Assert.True(Engine.StepUntil(() => fourth.dead, 6f));
+		Engine.Step(3);
+		Assert.Equal("4", player.playerNumber);
 		Assert.Empty(Engine.errors);
 	}
 
