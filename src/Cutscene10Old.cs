@@ -70,11 +70,12 @@ public class Cutscene10Old : MonoBehaviour {
     StartCoroutine(evilCrabDelay(2.0f));
   }
 
-  void FixedUpdate() {
-    // Enter is ignored for the first two seconds. FixedUpdate may run zero or several times in a
-    // frame, so a single press can be missed.
+  void Update() {
+    // Enter is ignored for the first two seconds.
     if (Input.GetKeyDown(KeyCode.Return) && Time.timeSinceLevelLoad > 2.0f) { common.changeLevel("LevelSelect"); }
+  }
 
+  void FixedUpdate() {
     if (evilCrab.activeSelf) {
 
       // Each check also tests the step index, so a position threshold fires only once even though

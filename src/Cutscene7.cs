@@ -67,11 +67,13 @@ public class Cutscene7 : MonoBehaviour {
     StartCoroutine(playerCrabDelay(3.0f));
   }
 
-  void FixedUpdate() {
+  void Update() {
     // Pressing Enter reloads the current level number as a scene name, for example currentLevel 7
     // gives "Level7".
     if (Input.GetKeyDown(KeyCode.Return) && Time.timeSinceLevelLoad > 2.0f) { common.changeLevel("Level" + common.currentLevel.ToString()); }
+  }
 
+  void FixedUpdate() {
     if (evilCrab.activeSelf) {
       // After this the evil crab index is 1, and evilCrabSequence has no step for that, so the
       // evil crab gets no further steps.

@@ -75,9 +75,11 @@ public class Cutscene8 : MonoBehaviour {
     StartCoroutine(playerCrabDelay(2.0f));
   }
 
-  void FixedUpdate() {
+  void Update() {
     if (Input.GetKeyDown(KeyCode.Return) && Time.timeSinceLevelLoad > 2.0f) { common.changeLevel("Level" + common.currentLevel.ToString()); }
+  }
 
+  void FixedUpdate() {
     if (evilCrab.activeSelf) {
       if (evilCrab.transform.position.x >= -2.0f && evilCrabSequenceIndex == 0) { evilCrabScript.controller.y = 1.0f; evilCrabSequenceIndex++; StartCoroutine(girlCrabDelay(0.0f)); }
       if (evilCrab.transform.position.x >= 4.0f && evilCrabSequenceIndex == 1) { evilCrabScript.controller.y = 0.0f; evilCrabSequenceIndex++; }

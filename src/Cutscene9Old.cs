@@ -109,13 +109,16 @@ public class Cutscene9Old : MonoBehaviour {
 		StartCoroutine (evilCrabDelay (2f));
 	}
 	
-	private void FixedUpdate ()
+	private void Update ()
 	{
-		// Return skips to Cutscene10, but not in the first 2 seconds of the level. Because
-		// GetKeyDown is read inside FixedUpdate, a press can be missed.
+		// Return skips to Cutscene10, but not in the first 2 seconds of the level.
 		if (Input.GetKeyDown (KeyCode.Return) && Time.timeSinceLevelLoad > 2f) {
 			common.changeLevel ("Cutscene10");
 		}
+	}
+	
+	private void FixedUpdate ()
+	{
 		if (Cutscene9Old.showPoison) {
 			Cutscene9Old.showPoison = false;
 			// poisonBlocks was filled in Start, before the blocks were turned off. Finding them by
@@ -353,9 +356,8 @@ public class Cutscene9Old : MonoBehaviour {
 		evilCrab.renderer.sortingLayerName = "Default";
 		System.Diagnostics.Stopwatch timer = new System.Diagnostics.Stopwatch ();
 		timer.Start ();
-		// Elapsed.Seconds is a whole number, so the loop runs until 2 full seconds have passed.
 		// Each frame moves the crab 0.025 along this object's -right, in the crab's local space.
-		while (timer.Elapsed.Seconds < 1.75f) {
+		while (timer.Elapsed.TotalSeconds < 1.75f) {
 			evilCrab.transform.Translate (-transform.right * 0.025f);
 			yield return null;
 		}

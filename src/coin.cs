@@ -91,12 +91,12 @@ public class coin : MonoBehaviour
 							
 							collidingSides[0] = true;
 							inAir = false;
-							
-							jumpSpeedFixed = 0;
 						}
 					}
 					
 					transform.Translate(transform.up * jumpSpeedFixed);
+					// Cleared after moving, so the fall starts from rest.
+					if(collidingSides[0] == true)    {jumpSpeedFixed = 0;}
 					
                     // Once rising speed nearly reaches zero the coin starts falling.
                     if(jumpSpeedFixed <= 0.002f)                 {inAir = false;}

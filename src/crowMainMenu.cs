@@ -69,8 +69,9 @@ public class crowMainMenu : MonoBehaviour {
 		if(targetIndex==0) {
 			// --- START LAND ANIMATION ---
 			crowAnimator.Play("Animation_Crow_Land");
-			// State length is read right after Play, which may still return the previous state's
-			// length until the animator updates.
+			// The state length is read a frame after Play, once the animator has taken the new
+			// state.
+			yield return null;
 			yield return new WaitForSeconds(crowAnimator.GetCurrentAnimatorStateInfo(0).length);
 			
 			// --- START IDLE ANIMATION ---
@@ -79,6 +80,7 @@ public class crowMainMenu : MonoBehaviour {
 			
 			// --- START PECK ANIMATION ---
 			crowAnimator.Play("Animation_Crow_Peck");
+			yield return null;
 			yield return new WaitForSeconds(crowAnimator.GetCurrentAnimatorStateInfo(0).length);
 			
 			// --- START WALK ONE ANIMATION ---
@@ -90,6 +92,7 @@ public class crowMainMenu : MonoBehaviour {
 			
 			// --- START PECK ANIMATION ---
 			crowAnimator.Play("Animation_Crow_Peck");
+			yield return null;
 			yield return new WaitForSeconds(crowAnimator.GetCurrentAnimatorStateInfo(0).length);
 			
 			// --- START IDLE ANIMATION ---

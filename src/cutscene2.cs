@@ -85,7 +85,7 @@ public class cutscene2 : MonoBehaviour
 		StartCoroutine(girlCrabDelay(2f));
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
 		// Enter is ignored for the first 2 seconds after the level loads. Stopping every tween
 		// first keeps running tweens from firing callbacks during the level change.
@@ -94,7 +94,10 @@ public class cutscene2 : MonoBehaviour
 			iTween.Stop ();
 			common.changeLevel ("Level" + common.currentLevel.ToString());
 		}
-		
+	}
+	
+	void FixedUpdate()
+	{
 		if(evilCrab.activeSelf)
 		{
 			// When the player has run past x = 1 while still jumping, the evil crab is set running

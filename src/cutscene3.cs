@@ -58,7 +58,7 @@ public class cutscene3 : MonoBehaviour
 		StartCoroutine(playerCrabDelay(2.0f));
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
 		//check input and skip
 		if(Input.GetKeyDown(KeyCode.Return)&&Time.timeSinceLevelLoad>2.0f)
@@ -66,7 +66,10 @@ public class cutscene3 : MonoBehaviour
 			iTween.Stop();
 			common.changeLevel("Level"+common.currentLevel.ToString());
 		}
-		
+	}
+	
+	void FixedUpdate()
+	{
 		//check state of evil crab
 		if(evilCrab.activeSelf)
 		{

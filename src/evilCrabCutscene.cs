@@ -206,8 +206,8 @@ public class evilCrabCutscene : MonoBehaviour {
 				if (rigidbody.SweepTest(Vector3.up, out hit, 1.0f))
 				{
 					
-				// A head hit ends the ascent at once: the snap distance is dropped and speed is
-				// zeroed, so the crab starts falling next step.
+				// A head hit ends the ascent: the crab rises to the ceiling, less the 0.005 skin, and
+				// its speed is zeroed, so it starts falling next step.
 				if (jumpSpeedFixed > hit.distance - 0.005f && hit.transform.name != "Prefab_Girl_Crab_Cutscene")
 					{
 						
@@ -216,8 +216,6 @@ public class evilCrabCutscene : MonoBehaviour {
 						collidingSides[0] = true;
 						inAir = false;
 						
-						jumpSpeedFixed = 0.0f;
-						
 						
 					}
 				}
@@ -225,6 +223,11 @@ public class evilCrabCutscene : MonoBehaviour {
 				//pixel perfect snap 
 				
 				this.transform.Translate(this.transform.up * jumpSpeedFixed);
+				// Cleared after moving, so the fall starts from rest.
+				if (collidingSides[0])
+				{
+					jumpSpeedFixed = 0.0f;
+				}
 			
 			
 				//check if unlocked from down side
@@ -310,8 +313,8 @@ public class evilCrabCutscene : MonoBehaviour {
 		if (collidingSides[0])
 		{
 			// Each set flag is cleared once the sweep finds the surface more than 0.007 away
-			// (0.005 gap plus 0.002). Up and down stay set when nothing is hit at all; left and
-			// right are cleared then.
+			// (0.005 gap plus 0.002). A side whose sweep hits nothing at all is cleared
+			// too.
 			if (rigidbody.SweepTest(Vector3.up, out hit, 50.0f))
 			{
 		
@@ -320,6 +323,10 @@ public class evilCrabCutscene : MonoBehaviour {
 			
 					collidingSides[0] = false;
 				}
+			}
+			else
+			{
+				collidingSides[0] = false;
 			}
 		}
 		
@@ -352,6 +359,10 @@ public class evilCrabCutscene : MonoBehaviour {
 			
 					collidingSides[2] = false;
 				}
+			}
+			else
+			{
+				collidingSides[2] = false;
 			}
 		}
 		else

@@ -203,8 +203,6 @@ public class evilCrabMainMenu : MonoBehaviour {
 							collidingSides[0] = true;
 							inAir = false;
 						
-							jumpSpeedFixed = 0.0f;
-						
 						
 						}
 					
@@ -213,6 +211,11 @@ public class evilCrabMainMenu : MonoBehaviour {
 				//pixel perfect snap 
 				
 				this.transform.Translate(this.transform.up * jumpSpeedFixed);
+				// Cleared after moving, so the fall starts from rest.
+				if (collidingSides[0])
+				{
+					jumpSpeedFixed = 0.0f;
+				}
 			
 			
 				//check if unlocked from down side
@@ -300,8 +303,8 @@ public class evilCrabMainMenu : MonoBehaviour {
 		//up
 		if (collidingSides[0])
 		{
-			// A flag is cleared once the surface is more than 0.007 away. Left and right also
-			// clear when nothing is hit; up and down stay set then.
+			// A flag is cleared once the surface is more than 0.007 away. Every side also
+			// clears when nothing is hit.
 			if (rigidbody.SweepTest(Vector3.up, out hit, 50.0f))
 			{
 		
@@ -310,6 +313,10 @@ public class evilCrabMainMenu : MonoBehaviour {
 			
 					collidingSides[0] = false;
 				}
+			}
+			else
+			{
+				collidingSides[0] = false;
 			}
 		}
 		
@@ -342,6 +349,10 @@ public class evilCrabMainMenu : MonoBehaviour {
 			
 					collidingSides[2] = false;
 				}
+			}
+			else
+			{
+				collidingSides[2] = false;
 			}
 		}
 		else

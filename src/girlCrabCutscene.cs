@@ -218,8 +218,6 @@ public class girlCrabCutscene : MonoBehaviour {
 							collidingSides[0] = true;
 							inAir = false;
 						
-							jumpSpeedFixed = 0.0f;
-						
 						
 						}
 					
@@ -228,6 +226,11 @@ public class girlCrabCutscene : MonoBehaviour {
 				//pixel perfect snap 
 				
 				this.transform.Translate(this.transform.up * jumpSpeedFixed);
+				// Cleared after moving, so the fall starts from rest.
+				if (collidingSides[0])
+				{
+					jumpSpeedFixed = 0.0f;
+				}
 			
 				//check if unlocked from down side
 			
@@ -314,8 +317,8 @@ public class girlCrabCutscene : MonoBehaviour {
 		//up
 		if (collidingSides[0])
 		{
-			// Flags clear once the surface is more than 0.007 away. Left and right also clear when
-			// nothing is hit; up and down do not.
+			// Flags clear once the surface is more than 0.007 away. Every side also clears when
+			// nothing is hit.
 			if (rigidbody.SweepTest(Vector3.up, out hit, 50.0f))
 			{
 		
@@ -324,6 +327,10 @@ public class girlCrabCutscene : MonoBehaviour {
 			
 					collidingSides[0] = false;
 				}
+			}
+			else
+			{
+				collidingSides[0] = false;
 			}
 		}
 		
@@ -356,6 +363,10 @@ public class girlCrabCutscene : MonoBehaviour {
 			
 					collidingSides[2] = false;
 				}
+			}
+			else
+			{
+				collidingSides[2] = false;
 			}
 		}
 		else

@@ -109,9 +109,13 @@ public class girlCrabMainMenu : MonoBehaviour
                     this.jumpSpeedFixed = this.hit.distance - 0.005f;
                     this.collidingSides[0] = true;
                     this.inAir = false;
-                    this.jumpSpeedFixed = 0f;
                 }
                 base.transform.Translate((Vector3)(base.transform.up * this.jumpSpeedFixed));
+                // Cleared after moving, so the fall starts from rest.
+                if (this.collidingSides[0])
+                {
+                    this.jumpSpeedFixed = 0f;
+                }
                 // Under 0.002 per step the rise counts as finished, and the fall starts from here.
                 if (this.jumpSpeedFixed <= 0.002f)
                 {
@@ -145,7 +149,7 @@ public class girlCrabMainMenu : MonoBehaviour
         }
         // These checks clear stale contact flags when the surface has moved away by more than
         // 0.002 after the margin.
-        if (this.collidingSides[0] && (base.rigidbody.SweepTest(Vector3.up, out this.hit, 50f) && ((this.hit.distance - 0.005f) > 0.002f)))
+        if (this.collidingSides[0] && (!base.rigidbody.SweepTest(Vector3.up, out this.hit, 50f) || ((this.hit.distance - 0.005f) > 0.002f)))
         {
             this.collidingSides[0] = false;
         }
@@ -155,7 +159,7 @@ public class girlCrabMainMenu : MonoBehaviour
         }
         if (this.collidingSides[2])
         {
-            if (base.rigidbody.SweepTest(-Vector3.up, out this.hit, 50f) && ((this.hit.distance - 0.005f) > 0.002f))
+            if (!base.rigidbody.SweepTest(-Vector3.up, out this.hit, 50f) || ((this.hit.distance - 0.005f) > 0.002f))
             {
                 this.collidingSides[2] = false;
             }

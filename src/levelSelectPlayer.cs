@@ -35,7 +35,7 @@ public class levelSelectPlayer : MonoBehaviour
 	   array [2] is bottom
 	   array [3] is left. */
 	
-	string[] collisionTypes = new string[1] {"LeftWall, RightWall"};
+	string[] collisionTypes = new string[2] {"LeftWall", "RightWall"};
 	
 	void Start()
 	{
@@ -193,8 +193,8 @@ public class levelSelectPlayer : MonoBehaviour
 				//Reduce jump speed to zero.
 				jumpSpeedFixed = Mathf.MoveTowards(jumpSpeedFixed, 0f, jumpAccelleration);
 				
-				// Clamps the upward step at a ceiling hit, ending the rise and zeroing speed
-				// before the Translate below.
+				// Clamps the upward step at a ceiling hit, ending the rise; speed is zeroed after
+				// the Translate below.
 				if(rigidbody.SweepTest(Vector3.up, out hit, 1f ) && jumpSpeedFixed > hit.distance - 0.005f)
 				{
 					jumpSpeedFixed = hit.distance - 0.005f;
@@ -202,7 +202,6 @@ public class levelSelectPlayer : MonoBehaviour
 					//We are now colliding with something above us so set corresponding boolean to true.
 					collidingSides[0] = true;
 					inAir = false;
-					jumpSpeedFixed = 0f;
 
 					//Set off trigger actions for objects the player is colliding with above.
 					bool collisionDone = false;
@@ -239,6 +238,11 @@ public class levelSelectPlayer : MonoBehaviour
 				}
 				
 				transform.Translate(transform.up * jumpSpeedFixed);
+				// Cleared after moving, so the fall starts from rest.
+				if(collidingSides[0])
+				{
+					jumpSpeedFixed = 0f;
+				}
 				
 				// Below 0.002 per frame the rise is treated as over and falling starts next frame.
 				if(jumpSpeedFixed <= 0.002f)
@@ -316,6 +320,10 @@ public class levelSelectPlayer : MonoBehaviour
 				{
 					collidingSides[0] = false;
 				}
+			}
+			else
+			{
+				collidingSides[0] = false;
 			}
 		}
 
@@ -442,6 +450,10 @@ public class levelSelectPlayer : MonoBehaviour
 						}
 					}
 				}
+			}
+			else
+			{
+				collidingSides[2] = false;
 			}
 		}
 		else if(!collidingSides[2])

@@ -190,10 +190,14 @@ public class levelSelectPlayerOld : MonoBehaviour
 					//We are now colliding with something above us so set corresponding boolean to true.
 					collidingSides[0] = true;
 					jump = false;
-					jumpSpeedFixed = 0f;
 				}
 				
 				transform.Translate(transform.up * jumpSpeedFixed);
+				// Cleared after moving, so the fall starts from rest.
+				if(collidingSides[0])
+				{
+					jumpSpeedFixed = 0f;
+				}
 				
 				if(jumpSpeedFixed <= 0.002f)
 				{
@@ -272,6 +276,10 @@ public class levelSelectPlayerOld : MonoBehaviour
 					collidingSides[0] = false;
 				}
 			}
+			else
+			{
+				collidingSides[0] = false;
+			}
 		}
 		
 		if(collidingSides[1])
@@ -303,6 +311,10 @@ public class levelSelectPlayerOld : MonoBehaviour
 				{
 					common.currentLevel = int.Parse(hit.transform.name);
 				}
+			}
+			else
+			{
+				collidingSides[2] = false;
 			}
 		}
 		

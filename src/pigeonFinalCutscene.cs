@@ -116,13 +116,12 @@ public class pigeonFinalCutscene : MonoBehaviour {
                 iTween.MoveTo(base.gameObject, iTween.Hash(new object[] { "position", this.points[this.index], "speed", this.speed, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none, "oncomplete", "delayPigeonPartOne" }));
                 break;
 
-            // Part one ends here with no further tween. index goes to 8, which is the case
-            // delayPigeonPartTwo expects.
+            // Part one ends here with no further tween. index stays 7, the case with which
+            // delayPigeonPartTwo takes off for point 8.
             case 7:
                 this.moving = false;
                 base.transform.eulerAngles = new Vector3(0f, 180f, 0f);
                 this.pigeonAnimator.Play("Animation_Pigeon_Land");
-                this.index++;
                 break;
         }
         yield return null;
@@ -130,7 +129,7 @@ public class pigeonFinalCutscene : MonoBehaviour {
 
     private IEnumerator delayPigeonPartTwo () {
         switch (this.index) {
-            case 8:
+            case 7:
                 this.pigeonAnimator.Play("Animation_Pigeon_Take_Off");
                 this.index++;
                 iTween.MoveTo(base.gameObject, iTween.Hash(new object[] { "position", this.points[this.index], "speed", this.speed, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none, "oncomplete", "delayPigeonPartTwo" }));
@@ -144,6 +143,7 @@ public class pigeonFinalCutscene : MonoBehaviour {
                 iTween.MoveTo(base.gameObject, iTween.Hash(new object[] { "position", this.points[this.index], "speed", this.speed, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none, "oncomplete", "delayPigeonPartTwo" }));
                 break;
 
+            case 8:
             case 10:
                 this.index++;
                 iTween.MoveTo(base.gameObject, iTween.Hash(new object[] { "position", this.points[this.index], "speed", this.speed, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none, "oncomplete", "delayPigeonPartTwo" }));

@@ -775,8 +775,8 @@ public class player : MonoBehaviour {
 		}
 		
 		// A contact flag is kept only while the surface stays within 0.002 after the skin. A
-		// longer 50-unit sweep confirms the gap has opened.
-		if (collidingSides[0] && rigidbody.SweepTest(Vector3.up, out hit, 50) && (hit.distance - 0.005f) > 0.002f)
+		// longer 50-unit sweep confirms the gap has opened, or that the surface is gone.
+		if (collidingSides[0] && (!rigidbody.SweepTest(Vector3.up, out hit, 50) || (hit.distance - 0.005f) > 0.002f))
 		{
 			collidingSides[0] = false;
 		}
@@ -1292,6 +1292,10 @@ public class player : MonoBehaviour {
 						}
 					}
 				}
+			}
+			else
+			{
+				collidingSides[2] = false;
 			}
 		}
 		else

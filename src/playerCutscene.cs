@@ -397,7 +397,6 @@ public class playerCutscene : MonoBehaviour
 						jumpSpeedFixed = hit.distance - 0.005f;
 						collidingSides[0] = true;
 						inAir = false;
-						jumpSpeedFixed = 0;
 						bool collisionMade = false;
 						foreach(string collisionType in collisionTypes)
 						{		
@@ -428,6 +427,11 @@ public class playerCutscene : MonoBehaviour
 						}
 					}
 					transform.Translate(transform.up * jumpSpeedFixed);
+					// Cleared after moving, so the fall starts from rest.
+					if (collidingSides[0])
+					{
+						jumpSpeedFixed = 0;
+					}
 					// Below 0.002 per step the rise is treated as over and falling takes over next
 					// step.
 					if (jumpSpeedFixed <= 0.002f)
@@ -498,6 +502,10 @@ public class playerCutscene : MonoBehaviour
 					{
 						collidingSides[0] = false;
 					}
+				}
+				else
+				{
+					collidingSides[0] = false;
 				}
 			}
 			if (collidingSides[1])
@@ -601,6 +609,10 @@ public class playerCutscene : MonoBehaviour
 							break;
 						}
 					}
+				}
+				else
+				{
+					collidingSides[2] = false;
 				}
 				// Cool lava is checked separately so heat builds up on every grounded step.
 				foreach(RaycastHit hit2 in rigidbody.SweepTestAll(-Vector3.up, hit.distance + 0.005f))
@@ -784,7 +796,7 @@ public class playerCutscene : MonoBehaviour
 				if (transform.localScale.x != 1)
 				{
 					transform.localScale = new Vector3(1,1,1);
-					tempDeaths = playerNumber;
+					tempDeaths += playerNumber;
 					sizeModifier = 0;
 					playerNumber = 0;
 					collider.gameObject.SetActive(false);
@@ -910,6 +922,8 @@ public class playerCutscene : MonoBehaviour
 	IEnumerator delayDeath() {
 		if (!dead)
 		dead = true;
+		else
+		yield break;	// a second touch in the same step kills no second time
 		yield return 0;
 		killPlayer();
 	}
@@ -930,9 +944,7 @@ public class playerCutscene : MonoBehaviour
 		transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z - 0.005f);
 		Stopwatch timer = new Stopwatch();
 		timer.Start();
-		// Elapsed.Seconds is a whole number, so the loop ends once 3 full seconds have passed, not
-		// 2.25.
-		while (timer.Elapsed.Seconds < 2.25f) {
+		while (timer.Elapsed.TotalSeconds < 2.25f) {
 			transform.Translate(-transform.up * sinkSpeed);
 			yield return null;
 		}

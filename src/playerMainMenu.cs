@@ -339,7 +339,6 @@ public class playerMainMenu : MonoBehaviour {
 						
 						inAir = false;
 						
-						jumpSpeedFixed = 0f;
 						
 						bool collisionFound = false;
 						
@@ -378,6 +377,10 @@ public class playerMainMenu : MonoBehaviour {
 				}
 				
 				transform.Translate(transform.up * jumpSpeedFixed);
+				// Cleared after moving, so the fall starts from rest.
+				if (collidingSides[0]) {
+					jumpSpeedFixed = 0f;
+				}
 				
 				// Near the top of the arc the jump ends, and the next step starts falling.
 				if (jumpSpeedFixed <= 0.002f) {
@@ -430,6 +433,8 @@ public class playerMainMenu : MonoBehaviour {
 				if (hit.distance - 0.005f > 0.002f) {
 					collidingSides[0] = false;
 				}
+			} else {
+				collidingSides[0] = false;
 			}
 		}
 		
@@ -539,6 +544,8 @@ public class playerMainMenu : MonoBehaviour {
 						}
 					}
 				}
+			} else {
+				collidingSides[2] = false;
 			}
 		}
 		else if (!collidingSides[2]) {

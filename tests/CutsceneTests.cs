@@ -144,8 +144,7 @@ public class CutsceneTests : Scene
 
 	// The player stands on cool lava after his first run and dies of the heat; his successor runs
 	// the scene out.
-	[Fact]
-	public void Cutscene2RunsTheThreeCrabsByTweenAndTheSuccessorOfTheHeatedPlayerEndsIt()
+	void SetUpCutscene2()
 	{
 		Stage("Cutscene2");
 		Block("Wall", -60, 2.6f, 0, -1);
@@ -154,6 +153,12 @@ public class CutsceneTests : Scene
 		Watch("lightning", Lightning());
 		Cast(-25.9f, -25.9f, -25.9f);
 		Make<cutscene2>("Cutscene");
+	}
+
+	[Fact]
+	public void Cutscene2RunsTheThreeCrabsByTweenAndTheSuccessorOfTheHeatedPlayerEndsIt()
+	{
+		SetUpCutscene2();
 		Watch("girl", girl); Watch("evil", evil);
 		Watch("player", () => GameObject.Find("Player")); Watch("body", () => GameObject.Find("DeadPlayer 1"));
 		Run(30);
@@ -273,12 +278,16 @@ public class CutsceneTests : Scene
 		return lava;
 	}
 
-	// The villain's sink into the lava lasts two seconds of real time, so the run is long in game time.
+	// The villain's sink into the lava lasts 1.75 seconds of real time, so the run is long in game time.
 	[Fact]
 	public void Cutscene9OldDropsTheVillainIntoTheLavaShowsTheEndAndLoadsCutscene10()
 	{
 		SpriteRenderer lava = SetUpCutscene9Old();
 		Watch("evil", evil); Watch("girl", girl); Watch("player", player); Watch("door", door);
+		pigeonFinalCutscene pigeon = GameObject.FindObjectOfType<pigeonFinalCutscene>();
+		var visited = new HashSet<int>();
+		Transform egg = GameObject.Find("Egg").transform;
+		Watch("points", () => { visited.UnionWith(Enumerable.Range(0, 13).Where(i => pigeon.transform.position == pigeon.points[i].position)); return null; });
 		Run(3000, () => !evil.renderer.enabled);
 		Assert.True(lava.enabled);
 		Assert.Equal(90f, evil.transform.eulerAngles.z, 3);
@@ -289,6 +298,9 @@ public class CutsceneTests : Scene
 			"girl Animation_Girl_Crab_Smile", "player Animation_Pickles_Walk", "evil Animation_Evil_Crab_Idle", "player Animation_Pickles_Sweating_Idle",
 			"player Animation_Pickles_Idle", "pigeon Animation_Pigeon_Take_Off", "girl off", "player off",
 			"gui The End/LabelInsideCenter/120+The End/LabelOutsideCenter/120", "load Cutscene10");
+		// the pigeon has flown to every point, and let its egg fall at point 9
+		Assert.Equal(Enumerable.Range(0, 13), visited.OrderBy(i => i));
+		Assert.Equal(29f, egg.position.x);
 	}
 
 	// The villain carries the screaming girl off to the left; the player follows.
@@ -316,11 +328,14 @@ public class CutsceneTests : Scene
 			"evil off", "girl off", "player Animation_Pickles_Jump", "player off", "load LevelSelect");
 	}
 
-	// Return is read in FixedUpdate, which a frame may skip; a second press covers that.
+	// One press of Return, in a frame that runs no physics step: frames run 50 steps in 60, so
+	// every sixth runs none.
 	static void Enter()
 	{
-		for (int i = 0; i < 2 && Engine.levelsLoaded.Count == 0; i++)
-			Engine.Tap(KeyCode.Return);
+		float fixedTime;
+		do { fixedTime = Time.fixedTime; Engine.Step(); } while (Time.fixedTime != fixedTime);
+		Engine.Step(5);
+		Engine.Tap(KeyCode.Return);
 	}
 
 	// Level100's ending has no skip.
@@ -328,7 +343,7 @@ public class CutsceneTests : Scene
 	public void ReturnSkipsToTheNextLevelOnlyAfterTheFirstTwoSeconds()
 	{
 		var scenes = new (Action setUp, string next)[] {
-			(SetUpCutscene4, "Level12"), (() => SetUpCutscene9Old(), "Cutscene10"), (SetUpCutscene10Old, "LevelSelect"), (SetUpCutscene9, null) };
+			(SetUpCutscene2, "Level12"), (SetUpCutscene4, "Level12"), (() => SetUpCutscene9Old(), "Cutscene10"), (SetUpCutscene10Old, "LevelSelect"), (SetUpCutscene9, null) };
 		foreach (var scene in scenes)
 		{
 			scene.setUp();
