@@ -67,7 +67,7 @@ public class crab : MonoBehaviour {
 									}
 								}
 								if(!trapped) moveCrab();
-								break;	// one turn a step, however many colliders the body has
+								break;	// one turn a step, however many bodies lie ahead
 							}
 						}
 					} else		// if moving left
@@ -84,7 +84,7 @@ public class crab : MonoBehaviour {
 									}
 								}
 								if(!trapped) moveCrab();
-								break;	// one turn a step, however many colliders the body has
+								break;	// one turn a step, however many bodies lie ahead
 							}
 						}
 					}
@@ -114,7 +114,7 @@ public class crab : MonoBehaviour {
 									}
 								}
 								if(!trapped) moveCrab();
-								break;	// one turn a step, however many colliders the body has
+								break;	// one turn a step, however many bodies lie ahead
 							}
 						}
 					} else		// if moving left
@@ -131,7 +131,7 @@ public class crab : MonoBehaviour {
 									}
 								}
 								if(!trapped) moveCrab();
-								break;	// one turn a step, however many colliders the body has
+								break;	// one turn a step, however many bodies lie ahead
 							}
 						}
 					}

@@ -132,7 +132,7 @@ public class evilCrab : MonoBehaviour {
 								}
 								
 								if (!trapped) moveCrab();
-								break;	// one turn a step, however many colliders the body has
+								break;	// one turn a step, however many bodies lie ahead
 								
 							}
 						}
@@ -175,7 +175,7 @@ public class evilCrab : MonoBehaviour {
 								}
 								
 								if (!trapped) moveCrab();
-								break;	// one turn a step, however many colliders the body has
+								break;	// one turn a step, however many bodies lie ahead
 								
 							}
 						}
@@ -235,7 +235,7 @@ public class evilCrab : MonoBehaviour {
 								}
 								
 								if (!trapped) moveCrab();
-								break;	// one turn a step, however many colliders the body has
+								break;	// one turn a step, however many bodies lie ahead
 								
 							}
 							
@@ -278,7 +278,7 @@ public class evilCrab : MonoBehaviour {
 								}
 								
 								if (!trapped) moveCrab();
-								break;	// one turn a step, however many colliders the body has
+								break;	// one turn a step, however many bodies lie ahead
 								
 							}
 						}

@@ -68,7 +68,7 @@ public class lobster : MonoBehaviour {
                                         }
                                     }
                                     if (!this.trapped) this.moveLobster();
-                                    break; // one turn a step, however many colliders the body has
+                                    break; // one turn a step, however many bodies lie ahead
                                 }
                             }
                         }
@@ -88,7 +88,7 @@ public class lobster : MonoBehaviour {
                                         }
                                     }
                                     if (!this.trapped) this.moveLobster();
-                                    break; // one turn a step, however many colliders the body has
+                                    break; // one turn a step, however many bodies lie ahead
                                 }
                             }
                         }
@@ -118,7 +118,7 @@ public class lobster : MonoBehaviour {
                                         }
                                     }
                                     if (!this.trapped) this.moveLobster();
-                                    break; // one turn a step, however many colliders the body has
+                                    break; // one turn a step, however many bodies lie ahead
                                 }
                             }
                         }
@@ -138,7 +138,7 @@ public class lobster : MonoBehaviour {
                                         }
                                     }
                                     if (!this.trapped) this.moveLobster();
-                                    break; // one turn a step, however many colliders the body has
+                                    break; // one turn a step, however many bodies lie ahead
                                 }
                             }
                         }
