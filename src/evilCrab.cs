@@ -120,10 +120,10 @@ public class evilCrab : MonoBehaviour {
 								hits = rigidbody.SweepTestAll(Vector3.right, 2.5f);
 								
 								
-								foreach(RaycastHit recursivehit in hits) { 
+								foreach(RaycastHit behindHit in hits) { 
 									
 									
-									if (recursivehit.transform.tag == "DeadPlayer")
+									if (behindHit.transform.tag == "DeadPlayer")
 									{
 										trapped = true;
 										break;
@@ -163,10 +163,10 @@ public class evilCrab : MonoBehaviour {
 								hits = rigidbody.SweepTestAll(-Vector3.right, 2.5f);
 								
 								
-								foreach(RaycastHit recursivehit in hits) { 
+								foreach(RaycastHit behindHit in hits) { 
 									
 									
-									if (recursivehit.transform.tag == "DeadPlayer")
+									if (behindHit.transform.tag == "DeadPlayer")
 									{
 										trapped = true;
 										break;
@@ -223,10 +223,10 @@ public class evilCrab : MonoBehaviour {
 								hits = rigidbody.SweepTestAll(Vector3.right, 2.5f);
 								
 								
-								foreach(RaycastHit recursivehit in hits) { 
+								foreach(RaycastHit behindHit in hits) { 
 			
 			
-									if (recursivehit.transform.tag == "DeadPlayer")
+									if (behindHit.transform.tag == "DeadPlayer")
 									{
 										trapped = true;
 										break;
@@ -266,10 +266,10 @@ public class evilCrab : MonoBehaviour {
 								hits = rigidbody.SweepTestAll(-Vector3.right, 2.5f);
 								
 								
-								foreach(RaycastHit recursivehit in hits) { 
+								foreach(RaycastHit behindHit in hits) { 
 			
 			
-									if (recursivehit.transform.tag == "DeadPlayer")
+									if (behindHit.transform.tag == "DeadPlayer")
 									{
 										trapped = true;
 										break;

@@ -439,12 +439,12 @@ public class girlCrabCutscene : MonoBehaviour {
 			jumpSpeedFixed = jumpSpeed + 0.1f + 0.05f;
 			
 
-			Animator Animator = collider.transform.GetComponent<Animator>();
-			Animator.SetBool("Spring", true);
+			Animator springAnimator = collider.transform.GetComponent<Animator>();
+			springAnimator.SetBool("Spring", true);
 			// Evaluating at zero time lets the animator see the true value before it is reset in
 			// the same frame.
-			Animator.Update(0.0f);
-			Animator.SetBool("Spring", false);
+			springAnimator.Update(0.0f);
+			springAnimator.SetBool("Spring", false);
 			
 		}
 		

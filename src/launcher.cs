@@ -132,10 +132,10 @@ public class launcher : MonoBehaviour
 	public void changedResolution()
 	{
 		//Clean up the resolution string and split it into two integers
-		string getDesiredResolution = resolutionList.selection.text;
+		string desiredResolution = resolutionList.selection.text;
 		// Splitting "1280 x 720" on 'x' gives "1280 " and " 720"; int.Parse accepts the
 		// surrounding spaces, so this relies on the list text keeping exactly one 'x'.
-		string[] resolutionArray = getDesiredResolution.Split('x');
+		string[] resolutionArray = desiredResolution.Split('x');
 
 		//Store the resolution in the Private Variables
 		currentResolutionWidth = int.Parse(resolutionArray[0]);

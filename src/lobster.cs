@@ -215,30 +215,30 @@ public class lobster : MonoBehaviour {
         // its current facing.
         if (this.reversed) {
             if (this.direction == 0f) {
-                foreach (RaycastHit bang in this.rigidbody.SweepTestAll(Vector3.right, 2.5f)) {
-                    if (bang.transform.tag == "DeadPlayer") {
+                foreach (RaycastHit pathHit in this.rigidbody.SweepTestAll(Vector3.right, 2.5f)) {
+                    if (pathHit.transform.tag == "DeadPlayer") {
                         this.trapped = true;
                     }
                 }
             }
             else {
-                foreach (RaycastHit bang in this.rigidbody.SweepTestAll(-Vector3.right, 2.5f)) {
-                    if (bang.transform.tag == "DeadPlayer") {
+                foreach (RaycastHit pathHit in this.rigidbody.SweepTestAll(-Vector3.right, 2.5f)) {
+                    if (pathHit.transform.tag == "DeadPlayer") {
                         this.trapped = true;
                     }
                 }
             }
         }
         else if (this.direction == 180f) {
-            foreach (RaycastHit bang in this.rigidbody.SweepTestAll(Vector3.right, 2.5f)) {
-                if (bang.transform.tag == "DeadPlayer") {
+            foreach (RaycastHit pathHit in this.rigidbody.SweepTestAll(Vector3.right, 2.5f)) {
+                if (pathHit.transform.tag == "DeadPlayer") {
                     this.trapped = true;
                 }
             }
         }
         else {
-            foreach (RaycastHit bang in this.rigidbody.SweepTestAll(-Vector3.right, 2.5f)) {
-                if (bang.transform.tag == "DeadPlayer") {
+            foreach (RaycastHit pathHit in this.rigidbody.SweepTestAll(-Vector3.right, 2.5f)) {
+                if (pathHit.transform.tag == "DeadPlayer") {
                     this.trapped = true;
                 }
             }

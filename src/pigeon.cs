@@ -65,8 +65,8 @@ public class pigeon : MonoBehaviour {
             if ((this.canDropEgg && !level.freezeEnemies)) {
                 // The range is 0 to 29, so with a 1-in-30 chance per unpaused frame the egg is
                 // teleported under the pigeon and dropped.
-                int num = Random.Range(0, 30);
-                if (((num == 15) && !this.delayEgg)) {
+                int roll = Random.Range(0, 30);
+                if (((roll == 15) && !this.delayEgg)) {
                     this.delayEgg = true;
                     this.egg.transform.position = new Vector3(base.transform.position.x, base.transform.position.y - 2f, base.transform.position.z);
                     this.egg.GetComponent<egg>().falling = true;

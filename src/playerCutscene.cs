@@ -858,9 +858,9 @@ public class playerCutscene : MonoBehaviour
 				StartCoroutine(gameAudio.playSoundFX(gameAudio.keyClip, 0));
 				collider.renderer.enabled = false;
 				collider.collider.enabled = false;
-				foreach (GameObject objects in doors)
+				foreach (GameObject door in doors)
 				{
-					Animator animator = objects.GetComponent<Animator>();
+					Animator animator = door.GetComponent<Animator>();
 					animator.Play("Animation_Door_Open");
 				}
 				StartCoroutine(gameAudio.playSoundFX(gameAudio.doorOpenClip, 1));
