@@ -19,10 +19,6 @@ public class girlCrabMainMenu : MonoBehaviour
     private float speed;
     private float speedFixed;
 
-    public girlCrabMainMenu()
-    {
-    }
-
     private void Awake()
     {
         iTween.Init(base.gameObject);
@@ -57,7 +53,7 @@ public class girlCrabMainMenu : MonoBehaviour
                     this.speedFixed = this.hit.distance - 0.005f;
                     this.collidingSides[1] = true;
                 }
-                base.transform.Translate((Vector3)(base.transform.right * this.speedFixed));
+                base.transform.Translate(base.transform.right * this.speedFixed);
                 // Moving away from a left wall frees the left side once the sweep finds no hit, or
                 // the wall lies farther than this step.
                 if (this.collidingSides[3] && (!base.rigidbody.SweepTest(-Vector3.right, out this.hit, 1f) || (this.speedFixed < (this.hit.distance - 0.005f))))
@@ -78,7 +74,7 @@ public class girlCrabMainMenu : MonoBehaviour
                     this.speedFixed = this.hit.distance - 0.005f;
                     this.collidingSides[3] = true;
                 }
-                base.transform.Translate((Vector3)(-base.transform.right * this.speedFixed));
+                base.transform.Translate(-base.transform.right * this.speedFixed);
                 if (this.collidingSides[1] && (!base.rigidbody.SweepTest(Vector3.right, out this.hit, 1f) || (this.speedFixed < (this.hit.distance - 0.005f))))
                 {
                     this.collidingSides[1] = false;
@@ -110,7 +106,7 @@ public class girlCrabMainMenu : MonoBehaviour
                     this.collidingSides[0] = true;
                     this.inAir = false;
                 }
-                base.transform.Translate((Vector3)(base.transform.up * this.jumpSpeedFixed));
+                base.transform.Translate(base.transform.up * this.jumpSpeedFixed);
                 // Cleared after moving, so the fall starts from rest.
                 if (this.collidingSides[0])
                 {
@@ -141,7 +137,7 @@ public class girlCrabMainMenu : MonoBehaviour
                 this.jumping = false;
                 this.inAir = false;
             }
-            base.transform.Translate((Vector3)(-base.transform.up * this.jumpSpeedFixed));
+            base.transform.Translate(-base.transform.up * this.jumpSpeedFixed);
             if (this.collidingSides[0] && (!base.rigidbody.SweepTest(Vector3.up, out this.hit, 1f) || (this.jumpSpeedFixed < (this.hit.distance - 0.005f))))
             {
                 this.collidingSides[0] = false;

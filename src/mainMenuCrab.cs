@@ -20,10 +20,6 @@ public class mainMenuCrab : MonoBehaviour
     public static bool pause;
     private Transform targetPosition;
 
-    public mainMenuCrab()
-    {
-    }
-
     private void Awake()
     {
         iTween.Init(base.gameObject);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Self-driving menu character: movement comes from the public controller vector, each death

@@ -322,7 +322,7 @@ namespace UnityEngine
 				map[c] = clone;
 			}
 			foreach (Transform child in st.children)
-				((GameObject)CloneTree(child.gameObject, map)).transform.SetParentRaw(ct);
+				CloneTree(child.gameObject, map).transform.SetParentRaw(ct);
 			return copy;
 		}
 
