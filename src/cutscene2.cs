@@ -310,7 +310,7 @@ public class cutscene2 : MonoBehaviour
 	{
 		yield return new WaitForSeconds(delayTime);
 		
-		// The same level name is built by the Enter skip in FixedUpdate, so both paths load the
+		// The same level name is built by the Enter skip in Update, so both paths load the
 		// same level.
 		common.changeLevel("Level" + common.currentLevel.ToString());
 		
