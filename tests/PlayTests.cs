@@ -135,9 +135,9 @@ public class PlayTests : Scene
 
 		// 15 units a second at full size, 0.3 a physics step
 		Engine.Press(common.rightKey);
-		float start = hero.transform.position.x, steps = Time.fixedTime;
+		float start = hero.transform.position.x, fixedStart = Time.fixedTime;
 		Engine.StepSeconds(0.1f);
-		Assert.Equal(15 * (Time.fixedTime - steps), hero.transform.position.x - start, 3);
+		Assert.Equal(15 * (Time.fixedTime - fixedStart), hero.transform.position.x - start, 3);
 		Assert.Equal(0f, hero.transform.eulerAngles.y);
 		Assert.Equal("Animation_Pickles_Walk", hero.GetComponent<Animator>().currentState);
 		Engine.StepSeconds(0.5f);
@@ -145,10 +145,10 @@ public class PlayTests : Scene
 		Engine.Release(common.rightKey);
 
 		Engine.Press(common.leftKey);
-		steps = Time.fixedTime;
+		fixedStart = Time.fixedTime;
 		Engine.StepSeconds(0.04f);
 		Assert.Equal(180f, hero.transform.eulerAngles.y);
-		Assert.Equal(2.995f - 15 * (Time.fixedTime - steps), hero.transform.position.x, 3);
+		Assert.Equal(2.995f - 15 * (Time.fixedTime - fixedStart), hero.transform.position.x, 3);
 		Engine.Release(common.leftKey);
 
 		Hold(common.upKey, 0.04f);
